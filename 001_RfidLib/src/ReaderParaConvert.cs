@@ -1,0 +1,178 @@
+/***实现数组位置到应用数据转换****/
+
+using RfidLib;
+using System;
+namespace RfidLib
+{
+
+    class ReaderParaConvert
+    {
+        /// <summary>
+        /// Fields sit at fixed offsets in the block. Any exception is swallowed, so a short buffer
+        /// leaves Info only partly filled.
+        /// </summary>
+        public static void ConvertArrayToDeviceInfo(byte[] Tmp, int Len, ref DeviceInfo Info)
+        {
+            try
+            {
+                Info.VendorName = Tool.AsciiToString(Tmp, 0, 20);
+                Info.ProductCode = Tool.AsciiToString(Tmp, 20, 20);
+                Info.Version = Tool.ByteToHexString(Tmp, 40, 4, ".");
+                Array.Copy(Tmp, 44, Info.SN_B, 0, 12);
+                Info.SN = Tool.ByteToHexString(Tmp, 44, 12, "");
+                Array.Copy(Tmp, 56, Info.MAC_B, 0, 6);
+                Info.MAC = Tool.ByteToHexString(Tmp, 56, 6, ":");
+                Info.Port = Tmp[62];
+                // The port is big-endian, so 0x1F 0x90 gives 8080.
+                Info.Port=(Info.Port<<8)|Tmp[63];
+                Info.IPAddr = Tool.ByteToIpString(Tmp, 64);
+                Info.Mask = Tool.ByteToIpString(Tmp, 68);
+                Info.GateWay = Tool.ByteToIpString(Tmp, 72);
+                Info.DeviceId= Tmp[77];
+                Info.Baudrate =Tmp[78];
+                // The baud rate is also a big-endian pair from bytes 78 and 79.
+                Info.Baudrate = Info.Baudrate << 8 | Tmp[79];
+
+            }
+            catch
+            {
+            }
+        }
+
+        public static void ConvertArrayToModuleInfo(byte[] Tmp, int off, ref ModuleInfo Info)
+        {
+            try
+            {
+                int Offset = 0;
+                // A new object is created when the caller passes null, and it is returned through
+                // ref.
+                if (Info == null) Info = new ModuleInfo();
+                Info.ModuleVer = Tool.ByteToHexString(Tmp, Offset, 4, ".");
+                Offset += 4;
+                Info.ModuleSn = Tool.AsciiToString(Tmp, Offset, 16);
+                Offset += 16;
+            }
+            catch
+            {
+
+            }
+        }
+
+        public static void ConvertArrayToStackInfo(byte[] Tmp, int off, ref ProtocolStackInfo Info)
+        {
+            try
+            {
+                int Offset = 0;
+                if (Info == null) Info = new ProtocolStackInfo();
+                ushort Th;
+                Th = Tmp[Offset++];
+                // Each version part is a big-endian ushort, and the four parts are joined with
+                // dots, as in 1.2.0.5.
+                Th = (ushort)((Th << 8) | Tmp[Offset++]);
+                Info.StackVer = Th.ToString();
+                Th = Tmp[Offset++];
+                Th = (ushort)((Th << 8) | Tmp[Offset++]);
+                Info.StackVer += string.Format(".{0}", Th.ToString());
+                Th = Tmp[Offset++];
+                Th = (ushort)((Th << 8) | Tmp[Offset++]);
+                Info.StackVer += string.Format(".{0}", Th.ToString());
+                Th = Tmp[Offset++];
+                Th = (ushort)((Th << 8) | Tmp[Offset++]);
+                Info.StackVer += string.Format(".{0}", Th.ToString());
+                Info.EcsStationID = Tmp[Offset++];
+                Info.EcsStationID = (ushort)((Info.EcsStationID << 8) | Tmp[Offset++]);
+                int Tlen = Tmp[Offset++];
+                Tlen = Tlen << 8 | Tmp[Offset++];
+                // The name length is capped at the 128-byte field width. The offset then moves on
+                // by the full 128.
+                if (Tlen > 128)
+                    Tlen = 128;
+                Info.PnsStationName = Tool.AsciiToString(Tmp, Offset, Tlen);
+                Offset += 128;
+            }
+            catch
+            {
+
+            }
+        }
+
+        public static int ConvertArrayToUhfCfg(byte[] Tmp, int Off, ref UHFCfg Cfg)
+        {
+            if (Cfg == null) Cfg = new UHFCfg();
+            int Offset = Off;
+            Cfg.power.power_r = Tmp[Offset++];
+            Cfg.power.power_r = (ushort)((Cfg.power.power_r << 8) | Tmp[Offset++]);
+            Cfg.power.power_w = Tmp[Offset++];
+            Cfg.power.power_w = (ushort)((Cfg.power.power_w << 8) | Tmp[Offset++]);
+            Offset++;//0 
+            Cfg.freq.Region = (UhfFreq.UHF_REGION)Tmp[Offset++];
+            Cfg.freq.ChannelListCnt = Tmp[Offset++];
+            Cfg.freq.ChannelListCnt = (ushort)((Cfg.freq.ChannelListCnt << 8) | Tmp[Offset++]);
+            // A channel count of zero on the wire means automatic hopping.
+            Cfg.freq.AutoHopping = (Cfg.freq.ChannelListCnt == 0);
+            // The channel count is clamped to the list capacity, to 50, and to the bytes left in
+            // the buffer. The stored count is then rewritten to match, so 60 becomes 50.
+            int ChCnt = Math.Min(Math.Min((int)Cfg.freq.ChannelListCnt, Cfg.freq.ChannelList.Length), 50);
+            ChCnt = Math.Min(ChCnt, Math.Max(0, Tmp.Length - Offset));
+            Cfg.freq.ChannelListCnt = (ushort)ChCnt;
+            Array.Copy(Tmp, Offset, Cfg.freq.ChannelList, 0, ChCnt);
+            // The channel area is always 50 bytes whatever the count, so the fields after it stay
+            // at fixed offsets.
+            Offset += 50;
+            Offset++; // 0
+            Cfg.BaseBand.Speed = (UHFBaseBand.UHF_SPEED)Tmp[Offset++];
+            Offset++; //0
+            Cfg.BaseBand.QValue = Tmp[Offset++];
+            Offset++; //0
+            Cfg.BaseBand.Session = (UHFBaseBand.UHF_SESSION)Tmp[Offset++];
+            Offset++; //0
+            Cfg.BaseBand.Flag = (UHFBaseBand.UHF_FLAG)Tmp[Offset++];
+            Cfg.filter.RepeatTime = Tmp[Offset++];
+            Cfg.filter.RepeatTime = (ushort)((Cfg.filter.RepeatTime << 8) | Tmp[Offset++]);
+            Offset++;  // 0
+            Cfg.filter.RssiThreshold = Tmp[Offset++];
+            // Returns the bytes consumed: 4 power, 1 pad, 1 region, 2 count, 50 channels, 8
+            // baseband, 2 repeat, 1 pad, 1 rssi, which is 70.
+            return (Offset - Off);
+        }
+
+        /// <summary>
+        /// The buffer must hold at least Offset + 70 bytes. The layout mirrors
+        /// ConvertArrayToUhfCfg, and the zero bytes fill its pad positions.
+        /// </summary>
+        public static int UhfCfgToConvertArray(ref byte[] Tmp, int Offset, UHFCfg Cfg)
+        {
+            int StartPos = Offset;
+            Tmp[Offset++] = (byte)((Cfg.power.power_r >> 8) & 0xff);
+            Tmp[Offset++] = (byte)(Cfg.power.power_r & 0xff);
+            Tmp[Offset++] = (byte)((Cfg.power.power_w >> 8) & 0xff);
+            Tmp[Offset++] = (byte)(Cfg.power.power_w & 0xff);
+            Tmp[Offset++] = 0;
+            Tmp[Offset++] = (byte)(Cfg.freq.Region);
+            // With hopping on, zero is sent as the count. This also changes the Cfg object the
+            // caller passed in.
+            if (Cfg.freq.AutoHopping)
+                Cfg.freq.ChannelListCnt = 0;
+            Tmp[Offset++] = (byte)((Cfg.freq.ChannelListCnt >> 8) & 0xff);
+            Tmp[Offset++] = (byte)((Cfg.freq.ChannelListCnt) & 0xff);
+            Array.Copy(Cfg.freq.ChannelList, 0, Tmp, Offset, Cfg.freq.ChannelListCnt);
+            // The 50-byte channel area is skipped in full. Bytes past the count are not written
+            // and keep whatever the buffer held.
+            Offset += 50;
+            Tmp[Offset++] = 0;
+            Tmp[Offset++] = (byte)(Cfg.BaseBand.Speed);
+            Tmp[Offset++] = 0;
+            Tmp[Offset++] = (byte)(Cfg.BaseBand.QValue);
+            Tmp[Offset++] = 0;
+            Tmp[Offset++] = (byte)(Cfg.BaseBand.Session);
+            Tmp[Offset++] = 0;
+            Tmp[Offset++] = (byte)(Cfg.BaseBand.Flag);
+            Tmp[Offset++] = (byte)((Cfg.filter.RepeatTime >> 8) & 0xff);
+            Tmp[Offset++] = (byte)((Cfg.filter.RepeatTime) & 0xff);
+            // RSSI is written as two bytes. The reader skips the high one and takes the low byte.
+            Tmp[Offset++] = (byte)((Cfg.filter.RssiThreshold >> 8) & 0xff);
+            Tmp[Offset++] = (byte)(Cfg.filter.RssiThreshold & 0xff);
+            return (Offset - StartPos);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Security.Policy;
+
+namespace RfidLib
+{
+	public class TriggerMode
+	{
+		/// <summary>
+		/// Trigger input setting, Gpi selects the input.
+		/// </summary>
+		public Boolean Enable {get; set;}
+		public int Gpi { get; set; }
+	}
+}

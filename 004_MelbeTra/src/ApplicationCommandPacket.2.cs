@@ -1,0 +1,13 @@
+namespace MelbeTra
+{
+    public enum ApplicationTyep
+    {
+        CommandStrType,BitsType,OtherType
+    }
+    public struct CommandTypeHead
+    {
+        public string Content;
+        public int Postion;
+        public int Length;
+    }
+}

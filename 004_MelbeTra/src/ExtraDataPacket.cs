@@ -1,0 +1,9 @@
+namespace MelbeTra
+{
+    public class ExtraDataPacket
+    {
+        public ExtraDataPacket()
+        {
+        }
+    }
+}

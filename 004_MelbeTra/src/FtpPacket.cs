@@ -1,0 +1,7 @@
+namespace MelbeTra
+{
+    public class FtpPacket : ApplicationCommandPacket
+    {
+        public FtpPacket(byte[] rawData) : base(rawData) { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MelbeTra
+{
+    public class GREv0Packet : GREPacket
+    {
+        public GREv0Packet(byte[] data) : base(data) { }
+    }
+}

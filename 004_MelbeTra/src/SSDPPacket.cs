@@ -1,0 +1,8 @@
+namespace MelbeTra
+{
+    public class SSDPPacket:ApplicationCommandPacket
+    {
+        public SSDPPacket(byte[] rawData):base(rawData){
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MelbeTra
+{
+    public class SmtpPacket : ApplicationCommandPacket
+    {
+        public SmtpPacket(byte[] rawData) : base(rawData) { }
+    }
+}
