@@ -96,6 +96,53 @@ namespace RfidLib
             }
         }
 
+        /// <summary>
+        /// The region and channel block: a zero byte, the region, the channel count and the
+        /// 50-byte channel area, which is 54 bytes.
+        /// </summary>
+        public static int ConvertArrayToUhfFreq(byte[] Tmp, int Off, ref UhfFreq Freq)
+        {
+            if (Freq == null) Freq = new UhfFreq();
+            int Offset = Off;
+            Offset++;//0 
+            Freq.Region = (UhfFreq.UHF_REGION)Tmp[Offset++];
+            Freq.ChannelListCnt = Tmp[Offset++];
+            Freq.ChannelListCnt = (ushort)((Freq.ChannelListCnt << 8) | Tmp[Offset++]);
+            // A channel count of zero on the wire means automatic hopping.
+            Freq.AutoHopping = (Freq.ChannelListCnt == 0);
+            // The channel count is clamped to the list capacity, to 50, and to the bytes left in
+            // the buffer. The stored count is then rewritten to match, so 60 becomes 50.
+            int ChCnt = Math.Min(Math.Min((int)Freq.ChannelListCnt, Freq.ChannelList.Length), 50);
+            ChCnt = Math.Min(ChCnt, Math.Max(0, Tmp.Length - Offset));
+            Freq.ChannelListCnt = (ushort)ChCnt;
+            Array.Copy(Tmp, Offset, Freq.ChannelList, 0, ChCnt);
+            // The channel area is always 50 bytes whatever the count, so the fields after it stay
+            // at fixed offsets.
+            Offset += 50;
+            return (Offset - Off);
+        }
+
+        /// <summary>
+        /// The buffer must hold at least Offset + 54 bytes; the layout mirrors ConvertArrayToUhfFreq.
+        /// </summary>
+        public static int UhfFreqToConvertArray(ref byte[] Tmp, int Offset, UhfFreq Freq)
+        {
+            int StartPos = Offset;
+            Tmp[Offset++] = 0;
+            Tmp[Offset++] = (byte)(Freq.Region);
+            // With hopping on, zero is sent as the count. This also changes the UhfFreq object
+            // the caller passed in.
+            if (Freq.AutoHopping)
+                Freq.ChannelListCnt = 0;
+            Tmp[Offset++] = (byte)((Freq.ChannelListCnt >> 8) & 0xff);
+            Tmp[Offset++] = (byte)((Freq.ChannelListCnt) & 0xff);
+            Array.Copy(Freq.ChannelList, 0, Tmp, Offset, Freq.ChannelListCnt);
+            // The 50-byte channel area is skipped in full. Bytes past the count are not written
+            // and keep whatever the buffer held.
+            Offset += 50;
+            return (Offset - StartPos);
+        }
+
         public static int ConvertArrayToUhfCfg(byte[] Tmp, int Off, ref UHFCfg Cfg)
         {
             if (Cfg == null) Cfg = new UHFCfg();
@@ -104,21 +151,7 @@ namespace RfidLib
             Cfg.power.power_r = (ushort)((Cfg.power.power_r << 8) | Tmp[Offset++]);
             Cfg.power.power_w = Tmp[Offset++];
             Cfg.power.power_w = (ushort)((Cfg.power.power_w << 8) | Tmp[Offset++]);
-            Offset++;//0 
-            Cfg.freq.Region = (UhfFreq.UHF_REGION)Tmp[Offset++];
-            Cfg.freq.ChannelListCnt = Tmp[Offset++];
-            Cfg.freq.ChannelListCnt = (ushort)((Cfg.freq.ChannelListCnt << 8) | Tmp[Offset++]);
-            // A channel count of zero on the wire means automatic hopping.
-            Cfg.freq.AutoHopping = (Cfg.freq.ChannelListCnt == 0);
-            // The channel count is clamped to the list capacity, to 50, and to the bytes left in
-            // the buffer. The stored count is then rewritten to match, so 60 becomes 50.
-            int ChCnt = Math.Min(Math.Min((int)Cfg.freq.ChannelListCnt, Cfg.freq.ChannelList.Length), 50);
-            ChCnt = Math.Min(ChCnt, Math.Max(0, Tmp.Length - Offset));
-            Cfg.freq.ChannelListCnt = (ushort)ChCnt;
-            Array.Copy(Tmp, Offset, Cfg.freq.ChannelList, 0, ChCnt);
-            // The channel area is always 50 bytes whatever the count, so the fields after it stay
-            // at fixed offsets.
-            Offset += 50;
+            Offset += ConvertArrayToUhfFreq(Tmp, Offset, ref Cfg.freq);
             Offset++; // 0
             Cfg.BaseBand.Speed = (UHFBaseBand.UHF_SPEED)Tmp[Offset++];
             Offset++; //0
@@ -147,18 +180,7 @@ namespace RfidLib
             Tmp[Offset++] = (byte)(Cfg.power.power_r & 0xff);
             Tmp[Offset++] = (byte)((Cfg.power.power_w >> 8) & 0xff);
             Tmp[Offset++] = (byte)(Cfg.power.power_w & 0xff);
-            Tmp[Offset++] = 0;
-            Tmp[Offset++] = (byte)(Cfg.freq.Region);
-            // With hopping on, zero is sent as the count. This also changes the Cfg object the
-            // caller passed in.
-            if (Cfg.freq.AutoHopping)
-                Cfg.freq.ChannelListCnt = 0;
-            Tmp[Offset++] = (byte)((Cfg.freq.ChannelListCnt >> 8) & 0xff);
-            Tmp[Offset++] = (byte)((Cfg.freq.ChannelListCnt) & 0xff);
-            Array.Copy(Cfg.freq.ChannelList, 0, Tmp, Offset, Cfg.freq.ChannelListCnt);
-            // The 50-byte channel area is skipped in full. Bytes past the count are not written
-            // and keep whatever the buffer held.
-            Offset += 50;
+            Offset += UhfFreqToConvertArray(ref Tmp, Offset, Cfg.freq);
             Tmp[Offset++] = 0;
             Tmp[Offset++] = (byte)(Cfg.BaseBand.Speed);
             Tmp[Offset++] = 0;

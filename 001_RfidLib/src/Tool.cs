@@ -71,7 +71,7 @@ namespace RfidLib
         /// <summary>
         /// 字节数组转换为十六进制字符串
         /// </summary>
-        public static string ByteToHexString(byte[] data, int offset, int len, string space)
+        public static string ByteToHexString(byte[] data, int offset, int len, string space = " ")
         {
             // Joined with space between bytes only; for example {0x01, 0xAB} with ":" gives
             // "01:AB".

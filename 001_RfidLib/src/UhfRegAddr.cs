@@ -31,6 +31,16 @@ namespace RfidLib
 			0x0000, /* 天线1长度 */ 0x1000, /* 天线2长度 */ 0x2000, /* 天线3长度 */ 0x3000, /* 天线4长度 */ 
 		};
 		public static UInt16 REG_ADDR_EPC_MULTI_ANT = 0xEB00; // 60160
+		// LOCK
+		public static UInt16[] REG_ADDR_LOCK = new UInt16[] {
+			0x7F84, /* 天线1 */ 0x7F85, /* 天线2 */ 0x7F86, /* 天线3 */ 0x7F87, /* 天线4 */
+		};
+		// RESERVED
+		public static UInt16[] REG_ADDR_ACCESS = new UInt16[] {
+			0xE380, /* 天线1 */ 0xE384, /* 天线2 */ 0xE388, /* 天线3 */ 0xE38C, /* 天线4 */
+		};
+		public static UInt16 REG_ADDR_ACCPWD = 0xF32B; // 读写器访问密码
+
 		/// <summary>
 		/// The first three words of the EPC area are skipped.
 		/// </summary>

@@ -11,9 +11,7 @@ namespace RfidLib
 	///	</remarks>
 	
 	// 通信类型
-	internal enum CommuTypEnum {None, Com, Net}
 	// modbus 协议版本
-	public enum ModbusProtocolEnum {Tcp, UtuRtu}
 
 	/// <summary>
 	/// Transport base whose defaults report no connection and move no bytes until a subclass
@@ -93,6 +91,12 @@ namespace RfidLib
 		public virtual bool GetConnectStat()
 		{
 			return false;
+		}
+
+		// 获取本地地址
+		public virtual string GetLocalAddr()
+		{
+			return "";
 		}
 
 		// 阻塞式读，确保读入 cnt 个字节后返回。当连接关闭时读取会失败，此时返回少于 cnt 的字节数

@@ -75,6 +75,14 @@ namespace RfidLib
 
 
         /// <summary>
+        /// 获取本地IP地址
+        /// </summary>
+        override public string GetLocalAddr()
+        {
+            return ((IPEndPoint)client.Client.LocalEndPoint).Address.ToString();
+        }
+
+        /// <summary>
         /// TCPIP连接
         /// </summary>
         override public bool Connect(string IP, int port)

@@ -104,7 +104,7 @@ namespace RfidController
             }
             else
             {
-                Rfid.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_TCP : ModbusProtocolEnum.MODBUS_RTU);
+                Rfid.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_PROTOCOL_TCP : ModbusProtocolEnum.MODBUS_PROTOCOL_RTU);
 
                 // The second field is a baud rate for serial and a TCP port otherwise. int.Parse
                 // throws if it is not a whole number.
@@ -151,13 +151,13 @@ namespace RfidController
             RfidStat Stat = new RfidStat();
             ModbusErrEnum ret = Rfid.RfidGetStat(_DeviceInfo.DeviceId, ref Stat);
 
-            if (ret == ModbusErrEnum.MODBUS_OK)
+            if (ret == ModbusErrEnum.MODBUS_ERR_NONE)
             {
                 TagInfo Info = new TagInfo();
 
                 if (Stat.TagPresent || Stat.DataCached)                         // 存在标签或者缓存的数据
                 {
-                    if (Rfid.RfidGetTagInfo(_DeviceInfo.DeviceId, ref Info) == ModbusErrEnum.MODBUS_OK)
+                    if (Rfid.RfidGetTagInfo(_DeviceInfo.DeviceId, ref Info) == ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         string msg = string.Format("UID:{0}, User Memory Size:{1}", Info.UidStr, Info.UserMemSize.ToString());
                     }
@@ -177,9 +177,9 @@ namespace RfidController
 
                 ShowReadResult(Stat, Info);
             }
-            else if (ret == ModbusErrEnum.MODBUS_FUNC_ERR || ret == ModbusErrEnum.MODBUS_CRC_ERR)	// modbus错误,感觉是断线了
+            else if (ret == ModbusErrEnum.MODBUS_ERR_CMD || ret == ModbusErrEnum.MODBUS_ERR_FRAME)	// modbus错误,感觉是断线了
             {
-                Rfid.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_TCP : ModbusProtocolEnum.MODBUS_RTU);
+                Rfid.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_PROTOCOL_TCP : ModbusProtocolEnum.MODBUS_PROTOCOL_RTU);
 
                 if (Rfid.RfidConnect(cb_ConnAddr.Text.Trim(), int.Parse(cb_BaudPort.Text.Trim())))
                 {
@@ -284,11 +284,11 @@ namespace RfidController
                 WorkModeCfg buf = new WorkModeCfg();
                 ModbusErrEnum ret = Rfid.RfidGetWorkMode(_DeviceInfo.DeviceId, ref buf);
 
-                if (ret == ModbusErrEnum.MODBUS_OK)
+                if (ret == ModbusErrEnum.MODBUS_ERR_NONE)
                 {
-                    this.rb_ActiveMode.Checked = (buf.Mode == WorkModeEnum.MODE_ACTIVE) ? true : false;
+                    this.rb_ActiveMode.Checked = (buf.Mode == WorkModeEnum.RFID_WORKMODE_ACTIVE) ? true : false;
 
-                    if (buf.Mode != WorkModeEnum.MODE_ACTIVE)
+                    if (buf.Mode != WorkModeEnum.RFID_WORKMODE_ACTIVE)
                     {
                         SetStatus("Please Change workmode to ACTIVE...");
                         return;

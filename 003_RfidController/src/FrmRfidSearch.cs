@@ -112,7 +112,7 @@ namespace RfidController
             {
                 ICaptureDevice device = (ICaptureDevice)obj;
                 device.OnPacketArrival += Device_OnPacketArrival;
-                device.Open(DeviceMode.Promiscuous, 1000);
+                device.Open(DeviceModes.Promiscuous, 1000);
                 device.StartCapture();//开始捕获
 
                 // Packets are collected for 1.5 seconds while the UDP query runs on the UI thread;
@@ -127,16 +127,16 @@ namespace RfidController
             catch { }
         }
 
-        private void Device_OnPacketArrival(object sender, CaptureEventArgs e)
+        private void Device_OnPacketArrival(object sender, PacketCapture e)
         {
-            if (e == null) return;
-            if (e.Packet.LinkLayerType == PacketDotNet.LinkLayers.Ethernet)
+            var raw = e.GetPacket();
+            if (raw.LinkLayerType == PacketDotNet.LinkLayers.Ethernet)
             {
-                var packet = Packet.ParsePacket(e.Packet.LinkLayerType, e.Packet.Data);
-                var ethernetPacket = EthernetPacket.GetEncapsulated(packet);
-                if (ethernetPacket.Type == PacketDotNet.EthernetPacketType.Arp)
+                var packet = Packet.ParsePacket(raw.LinkLayerType, raw.Data);
+                var ethernetPacket = packet.Extract<EthernetPacket>();
+                if (ethernetPacket.Type == PacketDotNet.EthernetType.Arp)
                 {
-                    var arp = ARPPacket.GetEncapsulated(packet);
+                    var arp = packet.Extract<ArpPacket>();
                     string mac = arp.SenderHardwareAddress.ToString();
                     // PhysicalAddress.ToString gives uppercase hex with no separators, so this
                     // matches the six characters anywhere in the sender's hardware address.

@@ -43,14 +43,14 @@ namespace RfidController
         }
         private void b_DeviceInfo_Set_Click(object sender, EventArgs e)
         {
-            ModbusErrEnum ret = ModbusErrEnum.NON_ERR_RESP;
+            ModbusErrEnum ret = ModbusErrEnum.MODBUS_ERR_NONE;
             // Sent to the limited broadcast address rather than the reader's current IP. A null
             // LocalIP selects the overload without a local endpoint.
             if (LocalIP == null) ret = RfidReaderUdp.RfidSetNetAddress("255.255.255.255",
                     tb_MAC_Cfg.Text, tb_Ip_Cfg.Text, tb_Mask_Cfg.Text, tb_Gateway_Cfg.Text);
             else ret = RfidReaderUdp.RfidSetNetAddress(LocalIP,
                  "255.255.255.255", tb_MAC_Cfg.Text, tb_Ip_Cfg.Text, tb_Mask_Cfg.Text, tb_Gateway_Cfg.Text);
-            if (ret == ModbusErrEnum.MSG_OK) 
+            if (ret == ModbusErrEnum.MODBUS_ERR_NONE) 
             {
                 SetStatus("Set OK!");
             } else {

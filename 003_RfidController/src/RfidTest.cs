@@ -64,7 +64,7 @@ namespace RfidController
             }
             else
             {
-                Rfid.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.ModbusTcp : ModbusProtocolEnum.ModbusRtu);
+                Rfid.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_PROTOCOL_TCP : ModbusProtocolEnum.MODBUS_PROTOCOL_RTU);
                 byte deviceId = byte.Parse(tb_deviceID.Text);
                 
                 bool result = false;
@@ -80,7 +80,7 @@ namespace RfidController
 
                 if (result)
                 {
-                    if (Rfid.RfidGetDeviceInfo(deviceId, ref _DeviceInfo) == ModbusErrEnum.NoError)
+                    if (Rfid.RfidGetDeviceInfo(deviceId, ref _DeviceInfo) == ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         // A version starting with "8" marks a UHF reader, which switches UID reads
                         // to inventory. Version must be non-empty here.
@@ -146,7 +146,7 @@ namespace RfidController
                 byte deviceId = byte.Parse(tb_deviceID.Text);
                 // Device info is queried again before every start, so a lost connection is
                 // reported here rather than inside the loop.
-                if (Rfid.RfidGetDeviceInfo(deviceId,ref _DeviceInfo) != ModbusErrEnum.NoError)
+                if (Rfid.RfidGetDeviceInfo(deviceId,ref _DeviceInfo) != ModbusErrEnum.MODBUS_ERR_NONE)
                 {
                     SetStatus("Communication failed...");
                     return;
@@ -155,17 +155,17 @@ namespace RfidController
                 ProdAssist.ProdType type = ProdAssist.GetProdType(_DeviceInfo.Version);
                 switch (type)
                 {
-                    case ProdAssist.ProdType.CyveRen_Bridge:
-                    case ProdAssist.ProdType.CyveRen_Gateway:
+                    case ProdAssist.ProdType.CM_P2:
+                    case ProdAssist.ProdType.CM_P4:
                         {
 
                             // Bridge and gateway products are set to Disable first and then to
                             // ISO14443A. Other product types keep their current mode.
-                            Rfid.CMWorkModeSet(CMWorkMode.Disable);
-                            Rfid.CMWorkModeSet(CMWorkMode.ISO14443A);
+                            Rfid.CMWorkModeSet(CMWorkMode.CM_WORK_MODE_IDLE);
+                            Rfid.CMWorkModeSet(CMWorkMode.CM_WORK_MODE_BUS);
                             break;
                         }
-                    case ProdAssist.ProdType.CyveRen_Reader:
+                    case ProdAssist.ProdType.RFID_HF:
                     default:
                         break;
                 }
@@ -328,7 +328,7 @@ namespace RfidController
                     {
                         RfidLib.TagInfo TInfo = new RfidLib.TagInfo();
                         ModbusErrEnum result = Rfid.RfidGetTagInfo(_DeviceInfo.DeviceId, ref TInfo);
-                        if (result == ModbusErrEnum.NoError)
+                        if (result == ModbusErrEnum.MODBUS_ERR_NONE)
                         {
                             ReadUidResult.SuccCnt++;
                             if (Para.DataCheck)
@@ -365,7 +365,7 @@ namespace RfidController
                         WriteMemBuf[i] = (byte)WriteMemResult.TestCnt;
                     }
                     ModbusErrEnum result = Rfid.RfidWriteUserData(_DeviceInfo.DeviceId, Para.Address, Para.Number, WriteMemBuf);
-                    if (result == ModbusErrEnum.NoError)
+                    if (result == ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         WriteMemResult.SuccCnt++;
                         // A successful write counts as matched with no read-back, so its rate
@@ -384,7 +384,7 @@ namespace RfidController
                 {
                     TestTime = Environment.TickCount;
                     ModbusErrEnum result = Rfid.RfidReadUserData(_DeviceInfo.DeviceId, Para.Address, Para.Number, ref ReadMemBuf);
-                    if (result == ModbusErrEnum.NoError)
+                    if (result == ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         ReadMemResult.SuccCnt++;
                         ReadMemResult.Data = Tool.ByteToHexString(ReadMemBuf, 0, ReadMemBuf.Length);

@@ -70,7 +70,7 @@ namespace RfidController
             }
             else
             {
-                reader.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_TCP_PROTOCOL : ModbusProtocolEnum.MODBUS_RTU_PROTOCOL);
+                reader.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_PROTOCOL_TCP : ModbusProtocolEnum.MODBUS_PROTOCOL_RTU);
                 address = cb_ConnAddr.Text.Trim();
                 // For Modbus TCP this field holds the port (502 by default), so baudrate carries
                 // the port number too. Int32.Parse throws on an empty or non-numeric entry.
@@ -87,7 +87,7 @@ namespace RfidController
                         tlp_update_item.Visible = true;
                         rb_RF1.Visible = rb_RF2.Visible = rb_gw.Visible = rb_RF3.Visible = rb_RF4.Visible = true;
                         rb_protocol.Visible = rb_main_mcu.Visible = false;
-                        reader.CMWorkModeSet(CMWorkMode.MODE_NET);
+                        reader.CMWorkModeSet(CMWorkMode.CM_WORK_MODE_GW);
                         MCUType = MCUTypeENUM.MCU_TYPE_NORM;
                     }
                     else if (Deviceinfo.Version.Substring(0, 2) == "41" || Deviceinfo.Version.Substring(0, 2) == "42")
@@ -96,7 +96,7 @@ namespace RfidController
                         rb_RF1.Visible = rb_RF2.Visible = rb_gw.Visible = true;
                         rb_RF3.Visible = rb_RF4.Visible = false;
                         rb_protocol.Visible = rb_main_mcu.Visible = false;
-                        reader.CMWorkModeSet(CMWorkMode.MODE_NET);
+                        reader.CMWorkModeSet(CMWorkMode.CM_WORK_MODE_GW);
                         MCUType = MCUTypeENUM.MCU_TYPE_NORM;
                     }
                     else if (Deviceinfo.Version.Substring(0, 2) == "88")
@@ -282,7 +282,7 @@ namespace RfidController
         private void MacCheck()
         {
             ushort CfgPara = 0xff01;
-            if (reader.RfidGetDeviceInfo(ref Deviceinfo) == ModbusErrEnum.MODBUS_SUCCESS)
+            if (reader.RfidGetDeviceInfo(ref Deviceinfo) == ModbusErrEnum.MODBUS_ERR_NONE)
             {
                 // The write happens only when the device info read succeeded and the MAC starts
                 // with "1A".
@@ -373,7 +373,7 @@ namespace RfidController
                         RFIDId = 0x00;
                 }
 
-                if (reader.RfidGetDeviceInfo(RFIDId, ref TmpDeviceInfo) == ModbusErrEnum.MODBUS_SUCCESS)
+                if (reader.RfidGetDeviceInfo(RFIDId, ref TmpDeviceInfo) == ModbusErrEnum.MODBUS_ERR_NONE)
                 {
                     // The module selector is merged into the reported DeviceId so that every later
                     // packet and the reset go to that module. A selector of 0x00 leaves it
@@ -403,7 +403,7 @@ namespace RfidController
                 // plus one for rounding, halved. A 6-character name gives 12 bytes and (7 + 6) >>
                 // 1 = 6 registers; 7 characters give 13 bytes and 7 registers.
                 size = ((7 + FileNameAscii.Length) >> 1);
-                if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara, (ushort)size) != ModbusErrEnum.MODBUS_SUCCESS)
+                if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara, (ushort)size) != ModbusErrEnum.MODBUS_ERR_NONE)
                 {
                     AddDebugInfo("Upgrade failed: erase failed", Color.Red);
                     return;
@@ -463,7 +463,7 @@ namespace RfidController
                     {
                         try
                         {
-                            if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara, (ushort)size) == ModbusErrEnum.MODBUS_SUCCESS)
+                            if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara, (ushort)size) == ModbusErrEnum.MODBUS_ERR_NONE)
                                 break;
                         }
                         catch { }
@@ -541,7 +541,7 @@ namespace RfidController
                         RFIDId = 0x00;
                 }
 
-                if (reader.RfidGetDeviceInfo(RFIDId, ref TmpDeviceInfo) == ModbusErrEnum.MODBUS_SUCCESS)
+                if (reader.RfidGetDeviceInfo(RFIDId, ref TmpDeviceInfo) == ModbusErrEnum.MODBUS_ERR_NONE)
                 {
                     // The packet count depends on the selected module's own version, not the
                     // version read at connect.
@@ -557,7 +557,7 @@ namespace RfidController
                 uppara.BufIndex = 0;
                 // The index-0 packet starts the transfer. Its failure is reported as an erase
                 // failure, and no data is sent until it succeeds.
-                if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara) != ModbusErrEnum.MODBUS_SUCCESS)
+                if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara) != ModbusErrEnum.MODBUS_ERR_NONE)
                 {
                     AddDebugInfo("Upgrade failed: erase failed", Color.Red);
                     return;
@@ -608,7 +608,7 @@ namespace RfidController
                     {
                         try
                         {
-                            if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara) == ModbusErrEnum.MODBUS_SUCCESS)
+                            if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara) == ModbusErrEnum.MODBUS_ERR_NONE)
                                 break;
                         }
                         catch { }
@@ -629,7 +629,7 @@ namespace RfidController
                     // Index 9999, sent after all packets, asks the device to check the image. A
                     // failure here is reported as a file check failure.
                     uppara.BufIndex = 9999;//0x270F
-                    if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara) == ModbusErrEnum.MODBUS_SUCCESS)
+                    if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara) == ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         AddDebugInfo("Upgrade successed. Restarting...");
                         reader.Reset(TmpDeviceInfo.DeviceId);
@@ -682,7 +682,7 @@ namespace RfidController
         {
             DeviceInfo devInfo = new DeviceInfo();
             ModbusErrEnum res = reader.RfidGetDeviceInfo(id, ref devInfo);
-            if (res == ModbusErrEnum.MODBUS_SUCCESS)
+            if (res == ModbusErrEnum.MODBUS_ERR_NONE)
             {
                 // id >> 4 turns selector 0x10 to 0x40 into module number 1 to 4.
                 AddDebugInfo(String.Format("RFID {0} Original Version:{1}", (id >> 4).ToString(), devInfo.Version));
