@@ -1001,7 +1001,7 @@ namespace RfidLib
 			lock (Commu)
 			{
 				// The mode is sent as one register to the fixed device id TcpDefaultDeviceId.
-				Res = _ModCmdExec.ModbusWriteSingleRegister(Commu, TcpDefaultDeviceId, 0xF500, (byte)mode);
+				Res = _ModCmdExec.ModbusWriteSingleRegister(Commu, TcpDefaultDeviceId, 0xF400, (byte)mode);
 			}
 			
 			return Res;
@@ -1458,8 +1458,8 @@ namespace RfidLib
 				{
 					if (Cfg.powerEx[j] == null)
 						Cfg.powerEx[j] = new UhfPower();
-					Cfg.powerEx[j].power_r = val[i++]; Cfg.powerEx[j].power_r = (UInt16)(Cfg.powerEx[j].power_r | val[i++]);
-					Cfg.powerEx[j].power_w = val[i++]; Cfg.powerEx[j].power_w = (UInt16)(Cfg.powerEx[j].power_w | val[i++]);
+					Cfg.powerEx[j].power_r = val[i++]; Cfg.powerEx[j].power_r = (UInt16)((Cfg.powerEx[j].power_r << 8) | val[i++]);
+					Cfg.powerEx[j].power_w = val[i++]; Cfg.powerEx[j].power_w = (UInt16)((Cfg.powerEx[j].power_w << 8) | val[i++]);
 				}
 			}
 			return Res;
@@ -1689,7 +1689,7 @@ namespace RfidLib
 			int tempori = 0;
 			// The register count is (2 + EPC length) / 2. Example: a 12-byte EPC gives 14 bytes,
 			// which is 7 registers. The address table is UhfRegAddr for every customization.
-			if (ant > UhfRegAddr.REG_ADDR_EPC_W.Length)
+			if (ant >= UhfRegAddr.REG_ADDR_EPC_W.Length)
 				return ModbusErrEnum.MODBUS_ERR_PARAM;
 			if (Commu == null || !Commu.GetConnectStat())
 				return Res;
@@ -1727,7 +1727,7 @@ namespace RfidLib
 			ModbusErrEnum Res = ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
 			if (Commu == null || !Commu.GetConnectStat())
 				return Res;
-			if (ant > UhfRegAddr.REG_ADDR_USER.Length)
+			if (ant >= UhfRegAddr.REG_ADDR_USER.Length)
 				return ModbusErrEnum.MODBUS_ERR_PARAM;
 			// Limited to 120 registers per call.
 			if (ReadCnt > 120)
@@ -1758,7 +1758,7 @@ namespace RfidLib
 			ModbusErrEnum Res = ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
 			if (Commu == null || !Commu.GetConnectStat())
 				return Res;
-			if (ant > UhfRegAddr.REG_ADDR_USER.Length)
+			if (ant >= UhfRegAddr.REG_ADDR_USER.Length)
 				return ModbusErrEnum.MODBUS_ERR_PARAM;
 			if (WriteCnt > 120)
 				return ModbusErrEnum.MODBUS_ERR_PARAM;
@@ -1788,7 +1788,7 @@ namespace RfidLib
 			ModbusErrEnum Res = ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
 			if (Commu == null || !Commu.GetConnectStat())
 				return Res;
-			if (ant > UhfRegAddr.REG_ADDR_TID_R.Length)
+			if (ant >= UhfRegAddr.REG_ADDR_TID_R.Length)
 				return ModbusErrEnum.MODBUS_ERR_PARAM;
 			// TID reads are limited to 32 registers.
 			if (ReadCnt > 32)
@@ -1815,7 +1815,7 @@ namespace RfidLib
 			ModbusErrEnum Res = ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
 			if (Commu == null || !Commu.GetConnectStat())
 				return Res;
-			if (ant > UhfRegAddr.REG_ADDR_LOCK.Length)
+			if (ant >= UhfRegAddr.REG_ADDR_LOCK.Length)
 				return ModbusErrEnum.MODBUS_ERR_PARAM;
 			byte[] val = new byte[2];
 			val[0] = (byte)Area;
@@ -1841,7 +1841,7 @@ namespace RfidLib
 			ModbusErrEnum Res = ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
 			if (Commu == null || !Commu.GetConnectStat())
 				return Res;
-			if (ant > UhfRegAddr.REG_ADDR_ACCESS.Length)
+			if (ant >= UhfRegAddr.REG_ADDR_ACCESS.Length)
 				return ModbusErrEnum.MODBUS_ERR_PARAM;
 			// Reserved memory reads are limited to 4 registers. The write instead limits WriteAddr
 			// + WriteCnt to 4.
@@ -1870,7 +1870,7 @@ namespace RfidLib
 			ModbusErrEnum Res = ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
 			if (Commu == null || !Commu.GetConnectStat())
 				return Res;
-			if (ant > UhfRegAddr.REG_ADDR_ACCESS.Length)
+			if (ant >= UhfRegAddr.REG_ADDR_ACCESS.Length)
 				return ModbusErrEnum.MODBUS_ERR_PARAM;
 			if ((WriteCnt + WriteAddr) > 4)
 				return ModbusErrEnum.MODBUS_ERR_PARAM;

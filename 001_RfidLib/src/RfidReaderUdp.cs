@@ -111,8 +111,8 @@ namespace RfidLib
             // Writing coil 0xFFFF with false asks the reader to reset; the reader may restart
             // before it answers.
             ModbusErrEnum err = RfidLib._ModCmdExec.ModbusWriteSingleCoil(comm, SerialBroadcastId, 0xFFFF, false);
-            // This condition is true for every value, so Reset always returns MODBUS_ERR_NONE.
-            if (err != ModbusErrEnum.MODBUS_ERR_DISCONNECTED || err != ModbusErrEnum.MODBUS_ERR_INTERNAL)
+            // Any result except disconnected or internal counts as success, as in RfidReader.Reset.
+            if (err != ModbusErrEnum.MODBUS_ERR_DISCONNECTED && err != ModbusErrEnum.MODBUS_ERR_INTERNAL)
             {
                 err = ModbusErrEnum.MODBUS_ERR_NONE;
             }
@@ -130,7 +130,7 @@ namespace RfidLib
             comm.Connect(ip, DefaultUdpPort);
             comm.ModbusProtocol = UdpProtocol;
             ModbusErrEnum err = RfidLib._ModCmdExec.ModbusWriteSingleCoil(comm, SerialBroadcastId, 0xFFFF, false);
-            if (err != ModbusErrEnum.MODBUS_ERR_DISCONNECTED || err != ModbusErrEnum.MODBUS_ERR_INTERNAL)
+            if (err != ModbusErrEnum.MODBUS_ERR_DISCONNECTED && err != ModbusErrEnum.MODBUS_ERR_INTERNAL)
             {
                 err = ModbusErrEnum.MODBUS_ERR_NONE;
             }
@@ -144,8 +144,8 @@ namespace RfidLib
         public static ModbusErrEnum RfidSetNetAddress(string SrcIp, string mac, string DstIp, string Mask, string Gateway)
         {
             ModbusErrEnum err = ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
-            // (3 + 2 + 2 + 2) registers * 2 = 18 bytes, yet the copies below write up to index 19.
-            byte[] buf = new byte[(int)RegMap.REG_CNT_MAC * 2 + (int)RegMap.REG_CNT_IP * 2 + (int)RegMap.REG_CNT_MASK * 2 + (int)RegMap.REG_CNT_GATEWAY * 2];
+            // MAC, port, IP, mask and gateway: (3 + 1 + 2 + 2 + 2) registers * 2 = 20 bytes.
+            byte[] buf = new byte[(int)RegMap.REG_CNT_MAC * 2 + (int)RegMap.REG_CNT_PORT * 2 + (int)RegMap.REG_CNT_IP * 2 + (int)RegMap.REG_CNT_MASK * 2 + (int)RegMap.REG_CNT_GATEWAY * 2];
             _Communication comm = new _Udp();
             comm.Connect(SrcIp, DefaultUdpPort);
             comm.ModbusProtocol = UdpProtocol;
@@ -181,13 +181,13 @@ namespace RfidLib
                 lock (comm)
                 {
                     // 设置到设备
-                    err = _ModCmdExec.ModbusWriteMultiRegisters(comm, SerialBroadcastId, (ushort)RegMap.REG_ADDR_MAC, (ushort)((int)RegMap.REG_CNT_MAC + (int)RegMap.REG_CNT_IP +
+                    err = _ModCmdExec.ModbusWriteMultiRegisters(comm, SerialBroadcastId, (ushort)RegMap.REG_ADDR_MAC, (ushort)((int)RegMap.REG_CNT_MAC + (int)RegMap.REG_CNT_PORT + (int)RegMap.REG_CNT_IP +
                         (int)RegMap.REG_CNT_MASK + (int)RegMap.REG_CNT_GATEWAY), buf);
                     // 该命令可能无响应，再执行一次
                     if (err != ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         // 设置到设备
-                        err = _ModCmdExec.ModbusWriteMultiRegisters(comm, SerialBroadcastId, (ushort)RegMap.REG_ADDR_MAC, (ushort)((int)RegMap.REG_CNT_MAC + (int)RegMap.REG_CNT_IP +
+                        err = _ModCmdExec.ModbusWriteMultiRegisters(comm, SerialBroadcastId, (ushort)RegMap.REG_ADDR_MAC, (ushort)((int)RegMap.REG_CNT_MAC + (int)RegMap.REG_CNT_PORT + (int)RegMap.REG_CNT_IP +
                             (int)RegMap.REG_CNT_MASK + (int)RegMap.REG_CNT_GATEWAY), buf);
                     }
                 }
@@ -202,7 +202,7 @@ namespace RfidLib
         public static ModbusErrEnum RfidSetNetAddress(IPEndPoint LocalIPEP, string SrcIp, string mac, string DstIp, string Mask, string Gateway)
         {
             ModbusErrEnum err = ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
-            byte[] buf = new byte[(int)RegMap.REG_CNT_MAC * 2 + (int)RegMap.REG_CNT_IP * 2 + (int)RegMap.REG_CNT_MASK * 2 + (int)RegMap.REG_CNT_GATEWAY * 2];
+            byte[] buf = new byte[(int)RegMap.REG_CNT_MAC * 2 + (int)RegMap.REG_CNT_PORT * 2 + (int)RegMap.REG_CNT_IP * 2 + (int)RegMap.REG_CNT_MASK * 2 + (int)RegMap.REG_CNT_GATEWAY * 2];
             _Communication comm = new _Udp(LocalIPEP);
             comm.Connect(SrcIp, DefaultUdpPort);
             comm.ModbusProtocol = UdpProtocol;
@@ -233,12 +233,12 @@ namespace RfidLib
                 lock (comm)
                 {
                     // 设置到设备
-                    err = _ModCmdExec.ModbusWriteMultiRegisters(comm, SerialBroadcastId, (ushort)RegMap.REG_ADDR_MAC, (ushort)((int)RegMap.REG_CNT_MAC + (int)RegMap.REG_CNT_IP + (int)RegMap.REG_CNT_MASK + (int)RegMap.REG_CNT_GATEWAY), buf);
+                    err = _ModCmdExec.ModbusWriteMultiRegisters(comm, SerialBroadcastId, (ushort)RegMap.REG_ADDR_MAC, (ushort)((int)RegMap.REG_CNT_MAC + (int)RegMap.REG_CNT_PORT + (int)RegMap.REG_CNT_IP + (int)RegMap.REG_CNT_MASK + (int)RegMap.REG_CNT_GATEWAY), buf);
                     // 该命令可能无响应，再执行一次
                     if (err != ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         // 设置到设备
-                        err = _ModCmdExec.ModbusWriteMultiRegisters(comm, SerialBroadcastId, (ushort)RegMap.REG_ADDR_MAC, (ushort)((int)RegMap.REG_CNT_MAC + (int)RegMap.REG_CNT_IP + (int)RegMap.REG_CNT_MASK + (int)RegMap.REG_CNT_GATEWAY), buf);
+                        err = _ModCmdExec.ModbusWriteMultiRegisters(comm, SerialBroadcastId, (ushort)RegMap.REG_ADDR_MAC, (ushort)((int)RegMap.REG_CNT_MAC + (int)RegMap.REG_CNT_PORT + (int)RegMap.REG_CNT_IP + (int)RegMap.REG_CNT_MASK + (int)RegMap.REG_CNT_GATEWAY), buf);
                     }
                 }
                 comm.Disconnect();
