@@ -12,6 +12,7 @@ namespace MelbeTra
         public DnsPacket(byte[] dnsData)
         {
             this.rawDnsData = dnsData;
+            this.flagsArry = ByteConvert.getSubByteArry(dnsData, DnsFields.FlagsPostion, DnsFields.Flags);
         }
         public UInt16 ID
         {
@@ -123,7 +124,7 @@ namespace MelbeTra
         }
         public List<DnsResponse> ResponseList{
             get{
-                return DnsResponse.CreatResponse(this.rawDnsData, DnsQuery.Postion,
+                return DnsResponse.CreatResponse(this.rawDnsData, DnsFields.DataPostion + this.Query.Length,
                     AnswerCounts,AuthorityCounts,AdditionalCounts);
             }
         }

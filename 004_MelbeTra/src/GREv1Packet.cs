@@ -71,11 +71,11 @@ namespace MelbeTra
             {
                 if (this.A == 0)
                 {
-                    return 12;
+                    return 8 + 4 * this.S;
                 }
                 else
                 {
-                    return 16;
+                    return 12 + 4 * this.S;
                 }
             }
         }

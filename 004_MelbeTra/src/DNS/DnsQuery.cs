@@ -27,8 +27,8 @@ namespace MelbeTra.DNS
             }
             name.Add((byte)0);
             postion += 1;
-            type = rawData[postion++] + rawData[postion++] ;
-            Class = rawData[postion++] + rawData[postion++];
+            type = (rawData[postion++] << 8) | rawData[postion++];
+            Class = (rawData[postion++] << 8) | rawData[postion++];
             Postion = postion;
             return new DnsQuery()
             {

@@ -35,10 +35,10 @@ namespace MelbeTra.DNS
                     response.AnswerType = AnswerType.AdditionalRecords;
                 }
                 response.Postion = postion;
-                response.name = ByteConvert.getNameEnd(rawData, rawData[postion + 1]);
+                response.name = ByteConvert.getNameEnd(rawData, ((rawData[postion] & 0x3F) << 8) | rawData[postion + 1]);
                 postion += 2;
-                int type = rawData[postion++] + rawData[postion++];
-                int @class = rawData[postion++] + rawData[postion++];
+                int type = (rawData[postion++] << 8) | rawData[postion++];
+                int @class = (rawData[postion++] << 8) | rawData[postion++];
                 response.dnsType = (DnsType)(UInt16)type;
                 response.dnsClass = (DnsClass)(UInt16)@class;
                 response.TTL = ByteConvert.ToInt32(rawData.Skip(postion).Take(4).ToArray());
