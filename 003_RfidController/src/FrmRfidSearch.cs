@@ -236,6 +236,7 @@ namespace RfidController
 
         private void SetStatus(string stat)
         {
+            if (!IsHandleCreated) { l_status.Text = stat; return; }
             this.BeginInvoke(new EventHandler((object e, EventArgs ex) =>
             {
                 l_status.Text = stat;
