@@ -138,8 +138,8 @@ namespace ReaderStandIn
 			lock (this)
 			{
 				try { return Serve(m, p); }
-				catch (IndexOutOfRangeException) { return Ex(p[0], 3); }
-				catch (ArgumentException) { return Ex(p[0], 3); }
+				catch (IOException) { return Ex(p[0], 4); }		// --image-out not writable
+				catch (Exception) { return Ex(p[0], 3); }		// request shorter than its fields
 			}
 		}
 
@@ -231,15 +231,12 @@ namespace ReaderStandIn
 
 		bool WriteEpc(int ant, byte[] p, int off, int len)
 		{
-			for (int i = ant; TagPresent && i < tags.Count; i += 4)
-			{
-				ushort pc = (ushort)BE(p, off);
-				byte[] e = new byte[Math.Min(pc >> 11 << 1, len - 2)];
-				Array.Copy(p, off + 2, e, 0, e.Length);
-				tags[i] = new Tag { Pc = pc, Epc = e };
-				return true;
-			}
-			return false;
+			if (!TagPresent || ant >= tags.Count) return false;	// the first tag at antenna ant is tags[ant]
+			ushort pc = (ushort)BE(p, off);
+			byte[] e = new byte[Math.Min(pc >> 11 << 1, len - 2)];
+			Array.Copy(p, off + 2, e, 0, e.Length);
+			tags[ant] = new Tag { Pc = pc, Epc = e };
+			return true;
 		}
 
 		byte[] WriteFile(Unit u, byte[] p)

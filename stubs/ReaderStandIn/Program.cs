@@ -65,7 +65,7 @@ namespace ReaderStandIn
 			TcpListener tcp = new TcpListener(listen ?? IPAddress.Any, port);
 			tcp.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 			tcp.Start();
-			Start(() => { while (true) { Socket s = tcp.AcceptSocket(); Start(() => Stream(s)); } });
+			Start(() => { while (true) { Socket s = tcp.AcceptSocket(); Start(() => Stream(s)); } });	// one thread a connection
 			Socket any = Udp(IPAddress.Any), one = listen == null ? null : Udp(listen);
 			Start(() => Datagrams(any, one ?? any));
 			if (one != null) Start(() => Datagrams(one, one));
@@ -77,7 +77,9 @@ namespace ReaderStandIn
 				{
 					string line = stdin.ReadLine();
 					if (line == null) Thread.Sleep(100);
-					else if (line.Trim() != "") dev.Field(line);
+					else if (line.Trim() != "")
+						try { dev.Field(line); }
+						catch (FormatException) { Console.Error.WriteLine("stdin: bad hex: " + line); }
 				}
 			});
 			Console.WriteLine("ready");
@@ -220,12 +222,16 @@ namespace ReaderStandIn
 			byte[] b = new byte[1024];
 			while (true)
 			{
-				EndPoint from = new IPEndPoint(IPAddress.Any, 0);
-				int k = rx.ReceiveFrom(b, ref from);
-				bool rtu;
-				int len = Frame(b, k, out rtu);
-				byte[] f = len > 0 ? Reply(b, len, rtu) : null;
-				if (f != null) tx.SendTo(f, from);
+				try
+				{
+					EndPoint from = new IPEndPoint(IPAddress.Any, 0);
+					int k = rx.ReceiveFrom(b, ref from);
+					bool rtu;
+					int len = Frame(b, k, out rtu);
+					byte[] f = len > 0 ? Reply(b, len, rtu) : null;
+					if (f != null) tx.SendTo(f, from);
+				}
+				catch (SocketException) { }	// e.g. an ICMP port unreachable for an earlier reply
 			}
 		}
 
