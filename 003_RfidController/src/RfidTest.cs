@@ -417,14 +417,15 @@ namespace RfidController
                 if (Para.TestCount == 0)
                 {
                     // Stopping goes through the button handler on the UI thread, which clears
-                    // IsTestStarted and resets the button text. The loop can start another pass
-                    // before that runs.
+                    // IsTestStarted and resets the button text. The loop ends here, so no pass
+                    // runs beyond the count.
                     BeginInvoke(new EventHandler((object e, EventArgs an) =>
                         {
                             b_test_Click(this, null);
 
                         })
                     );
+                    break;
                 }
             }
         }
