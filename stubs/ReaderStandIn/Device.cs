@@ -31,7 +31,8 @@
 // - Upgrade: 0x15 file 1, record number = packet index: 0 clears, others are kept by index (a
 //   repeat replaces), 9999 adds its data and writes all records in index order to --image-out (the
 //   modules 0x10..0x40 to FILE.1..FILE.4). Reply: the request PDU echoed.
-// - Coil 0xFFFF (Reset) / 0xFFFE (Reset2Upgrade): no reply, state kept. Other coils: echoed.
+// - Coil 0xFFFF (Reset) / 0xFFFE (Reset2Upgrade): no reply, state kept, a line "reset" / "reset to
+//   upgrade" on stdout. Other coils: echoed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -180,7 +181,9 @@ namespace ReaderStandIn
 				case 0x15:
 					return WriteFile(m < 0 ? main : modules[m], p);
 				case 0x05:
-					return a == 0xFFFF || a == 0xFFFE ? null : Head(p, 5);
+					if (a != 0xFFFF && a != 0xFFFE) return Head(p, 5);
+					Console.WriteLine(a == 0xFFFF ? "reset" : "reset to upgrade");	// what a reboot shows
+					return null;
 			}
 			return Ex(fc, 1);
 		}

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using RfidController;
+using RfidLib;
+using Xunit;
+
+namespace Tests.RfidController
+{
+    public class FrmRfidSearchTests
+    {
+        static void InReaderNet(string command)
+        {
+            Process.Start("ip", "netns exec rdev " + command).WaitForExit();
+        }
+
+        static DataGridViewRow Row(DataGridView grid, string mac)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[5].Value == mac);
+        }
+
+        [Fact]
+        public void ScanListsEachReaderOnceAndADoubleClickOpensIpSet()
+        {
+            using (FrmRfidSearch form = new FrmRfidSearch())
+            {
+                form.Show();
+                // As a user does, scan once the window's start-up has opened and closed the capture
+                // devices (LoadThreadMethod): a close from there would end the scan's capture.
+                Ui.Until(() => false, 1000);
+                ComboBox adapters = Ui.Get<ComboBox>(form, "cb_NetworkList");
+                Assert.StartsWith("vpc(", (string)adapters.SelectedItem);
+
+                // While the capture runs, the reader side ARPs for the program's address (its
+                // neighbour entry forgotten), as a reader does when it talks on the network.
+                Task arp = Task.Run(() =>
+                {
+                    Thread.Sleep(500);
+                    InReaderNet("ip neigh flush all");
+                    InReaderNet("bash -c \"echo > /dev/udp/10.77.0.1/9\"");
+                });
+                Ui.Get<Button>(form, "b_Scan").PerformClick();
+                arp.Wait();
+                Label status = Ui.Get<Label>(form, "l_status");
+                Assert.True(Ui.Until(() => status.Text == "Scan finished,2 device found."), status.Text);
+                List<DeviceInfo> captured = Ui.Get<List<DeviceInfo>>(form, "DeviceInfoLstCap");
+                Assert.Contains(captured, d => d.MAC == StandIn.Env("STANDIN_A_MAC") && d.IPAddr == StandIn.IpA);
+
+                DataGridView grid = Ui.Get<DataGridView>(form, "dgv_DeviceLst");
+                Assert.Equal(2, grid.Rows.Count);
+                foreach (string r in new[] { "A", "B" })
+                {
+                    DataGridViewRow row = Row(grid, StandIn.Env("STANDIN_" + r + "_MAC"));
+                    Assert.Equal(new object[] { StandIn.Env("STANDIN_" + r + "_VERSION"), StandIn.Env("STANDIN_" + r + "_IP"), StandIn.Env("STANDIN_" + r + "_MASK"), StandIn.Env("STANDIN_" + r + "_GATEWAY") },
+                        new[] { row.Cells[1].Value, row.Cells[2].Value, row.Cells[3].Value, row.Cells[4].Value });
+                }
+
+                int b = Row(grid, StandIn.Env("STANDIN_B_MAC")).Index;
+                form.GetType().GetMethod("dgv_DeviceLst_CellDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(form, new object[] { grid, new DataGridViewCellEventArgs(1, b) });
+                IpSet dlg = Application.OpenForms.OfType<IpSet>().Single();
+                Assert.Equal(new[] { StandIn.IpB, StandIn.Env("STANDIN_B_MASK"), StandIn.Env("STANDIN_B_GATEWAY"), StandIn.Env("STANDIN_B_MAC") },
+                    new[] { "tb_Ip_Cfg", "tb_Mask_Cfg", "tb_Gateway_Cfg", "tb_MAC_Cfg" }.Select(n => Ui.Get<TextBox>(dlg, n).Text));
+                Assert.Equal(IPAddress.Parse("10.77.0.1"), Ui.Get<IPEndPoint>(dlg, "LocalIP").Address);
+                dlg.Close();
+            }
+        }
+    }
+}
