@@ -24,10 +24,10 @@ namespace Tests
             return (T)form.GetType().GetField(name, Own).GetValue(form);
         }
 
-        /// <summary>Raises a handler the designer wired to an event without a PerformClick.</summary>
-        public static void Raise(object form, string handler)
+        /// <summary>Calls one of the form's own methods, e.g. a handler the designer wired to an event.</summary>
+        public static void Call(object form, string method, params object[] args)
         {
-            form.GetType().GetMethod(handler, Own).Invoke(form, new object[] { form, EventArgs.Empty });
+            form.GetType().GetMethod(method, Own).Invoke(form, args);
         }
 
         /// <summary>Pumps the window's messages until the condition holds; false on timeout.</summary>

@@ -96,7 +96,7 @@ namespace Tests.RfidController
                     // The refresh picture lists the serial ports again.
                     ComboBox addr = Ui.Get<ComboBox>(form, "cb_ConnAddr");
                     addr.Items.Add("stale");
-                    Ui.Raise(form, "pb_UpdateCom_Click");
+                    Ui.Call(form, "pb_UpdateCom_Click", form, EventArgs.Empty);
                     Assert.Equal(SerialPort.GetPortNames().Distinct(), addr.Items.Cast<string>());
 
                     monitor.Checked = true;
@@ -129,6 +129,40 @@ namespace Tests.RfidController
                 Assert.True(Ui.Until(() => Status(form) == "Status: Please Change workmode to ACTIVE..."));
                 Ui.Get<Button>(form, "b_Connect").PerformClick();
                 Assert.True(Ui.Until(() => Status(form) == "Status: Disconnected..."));
+            }
+        }
+
+        // ShowReadResult's rule: a row stays open while the same tag and data are read, keeping the
+        // strongest RSSI; another UID, or cached data appearing, opens a new row; a read with no tag
+        // and no data closes the open row with the leave time.
+        [Fact]
+        public void RowOpensPerTagAndClosesWhenTheFieldIsEmpty()
+        {
+            using (FrmMonitor form = new FrmMonitor())
+            {
+                form.Show();
+                DataGridView grid = Ui.Get<DataGridView>(form, "dgv_Monitor");
+                Action<string, string, int> read = (uid, data, rssi) => Ui.Call(form, "ShowReadResult",
+                    new RfidStat { TagPresent = uid != null, DataCached = data != null, CachedDataHex = data, RssiLevel = rssi },
+                    new TagInfo { UidStr = uid });
+
+                read("AA", null, 1);
+                read("AA", null, 3);
+                read("AA", null, 2);
+                Assert.Equal(1, grid.Rows.Count);
+                Assert.Equal(3, grid[5, 0].Value);
+
+                read("BB", null, 0);
+                read("BB", "01 02", 0);
+                Assert.Equal(3, grid.Rows.Count);
+                Assert.Null(grid[7, 2].Value);
+
+                read(null, null, 0);
+                Assert.NotNull(grid[7, 2].Value);
+                Assert.Null(grid[7, 1].Value);
+
+                read("BB", "01 02", 0);
+                Assert.Equal(4, grid.Rows.Count);
             }
         }
     }

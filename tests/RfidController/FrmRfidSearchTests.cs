@@ -60,8 +60,7 @@ namespace Tests.RfidController
                 }
 
                 int b = Row(grid, StandIn.Env("STANDIN_B_MAC")).Index;
-                form.GetType().GetMethod("dgv_DeviceLst_CellDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(form, new object[] { grid, new DataGridViewCellEventArgs(1, b) });
+                Ui.Call(form, "dgv_DeviceLst_CellDoubleClick", grid, new DataGridViewCellEventArgs(1, b));
                 IpSet dlg = Application.OpenForms.OfType<IpSet>().Single();
                 Assert.Equal(new[] { StandIn.IpB, StandIn.Env("STANDIN_B_MASK"), StandIn.Env("STANDIN_B_GATEWAY"), StandIn.Env("STANDIN_B_MAC") },
                     new[] { "tb_Ip_Cfg", "tb_Mask_Cfg", "tb_Gateway_Cfg", "tb_MAC_Cfg" }.Select(n => Ui.Get<TextBox>(dlg, n).Text));
