@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Threading;
+using RfidLib;
+using Xunit;
 
 namespace Tests
 {
@@ -26,6 +28,50 @@ namespace Tests
         {
             File.WriteAllText(Env("STANDIN_A_IN"), uid == null ? "notag\n" : "tag " + uid + "\n");
             Thread.Sleep(300);
+        }
+
+        /// <summary>Bytes of a hex string as the STANDIN_* variables give them ("1C:E3:…", "1122…").</summary>
+        public static byte[] Hex(string s)
+        {
+            s = s.Replace(":", "");
+            byte[] b = new byte[s.Length / 2];
+            for (int i = 0; i < b.Length; i++) b[i] = Convert.ToByte(s.Substring(2 * i, 2), 16);
+            return b;
+        }
+
+        static readonly Random Rnd = new Random();
+
+        /// <summary>n random bytes: data to write and read back.</summary>
+        public static byte[] RandomBytes(int n) { byte[] b = new byte[n]; Rnd.NextBytes(b); return b; }
+
+        /// <summary>A reader connected with RfidConnect (Modbus TCP, or RTU for a "…COM…" path).</summary>
+        public static RfidReader Connect(string addr)
+        {
+            RfidReader r = new RfidReader();
+            Assert.True(r.RfidConnect(addr), "RfidConnect " + addr);
+            return r;
+        }
+
+        /// <summary>Runs a test body on a reader connected to addr; registers read by keep(unit, reg, cnt)
+        /// are written back afterwards as they were, then the reader disconnects.</summary>
+        public static void On(string addr, Action<RfidReader, Action<byte, ushort, ushort>> body)
+        {
+            RfidReader r = Connect(addr);
+            Action restore = null;
+            try
+            {
+                body(r, (unit, reg, cnt) =>
+                {
+                    byte[] v = null;
+                    Assert.Equal(ModbusErrEnum.MODBUS_ERR_NONE, r.ModbusReadMultiRegisters(unit, reg, cnt, ref v));
+                    restore += () => r.ModbusWriteMultiRegisters(unit, reg, cnt, v);
+                });
+            }
+            finally
+            {
+                restore?.Invoke();
+                r.RfidDisconnect();
+            }
         }
     }
 }
