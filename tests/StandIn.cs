@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using RfidLib;
 using Xunit;
@@ -28,6 +29,12 @@ namespace Tests
         {
             File.WriteAllText(Env("STANDIN_A_IN"), uid == null ? "notag\n" : "tag " + uid + "\n");
             Thread.Sleep(300);
+        }
+
+        /// <summary>How many times a stand-in ("A" or "B") has printed this line, e.g. "reset".</summary>
+        public static int Printed(string which, string line)
+        {
+            return File.ReadAllLines(Env("STANDIN_" + which + "_LOG")).Count(l => l == line);
         }
 
         /// <summary>Bytes of a hex string as the STANDIN_* variables give them ("1C:E3:…", "1122…").</summary>

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using RfidController;
@@ -23,7 +21,6 @@ namespace Tests.RfidController
         [Fact]
         public void SetsTheAddressOfTheReaderWithThatMacAndResetsIt()
         {
-            string log = StandIn.Env("STANDIN_B_LOG");
             // As FrmRfidSearch opens it for B's row, with the adapter's local endpoint.
             using (IpSet form = new IpSet(new IPEndPoint(IPAddress.Parse("10.77.0.1"), 5030), StandIn.IpB,
                 StandIn.Env("STANDIN_B_MASK"), StandIn.Env("STANDIN_B_GATEWAY"), StandIn.Env("STANDIN_B_MAC")))
@@ -44,9 +41,9 @@ namespace Tests.RfidController
                     Assert.True(Ui.Until(() => status.Text == "Status: Set ERR:MODBUS_ERR_DATA"), status.Text);
                     Assert.Equal("10.77.0.33", ReportedIp());
 
-                    int resets = File.ReadAllLines(log).Count(l => l == "reset");
+                    int resets = StandIn.Printed("B", "reset");
                     Ui.Get<Button>(form, "b_Reset").PerformClick();
-                    Assert.True(Ui.Until(() => File.ReadAllLines(log).Count(l => l == "reset") == resets + 1));
+                    Assert.Equal(resets + 1, StandIn.Printed("B", "reset"));
                 }
                 finally
                 {

@@ -232,8 +232,10 @@ namespace Tests.RfidLib
                 Assert.Equal(img1, File.ReadAllBytes(E("A_IMG") + ".1"));
 
                 RfidReader.SetTimeout(300);		// a resetting reader does not answer
+                int toUpgrade = StandIn.Printed("A", "reset to upgrade"), resets = StandIn.Printed("A", "reset");
                 Assert.Equal(OK, r.Reset2Upgrade(0x10));
                 Assert.Equal(OK, r.Reset(0));
+                Assert.Equal(new[] { toUpgrade + 1, resets + 1 }, new[] { StandIn.Printed("A", "reset to upgrade"), StandIn.Printed("A", "reset") });
             }
             finally
             {

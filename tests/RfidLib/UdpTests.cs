@@ -54,8 +54,10 @@ namespace Tests.RfidLib
                 Assert.Equal(StandIn.IpA, IpIn(InfoOf(StandIn.IpA)));
 
                 RfidReader.SetTimeout(300);		// a resetting reader does not answer
+                int resets = StandIn.Printed("A", "reset");
                 Assert.Equal(OK, RfidReaderUdp.Reset(StandIn.IpA));
                 Assert.Equal(OK, RfidReaderUdp.Reset(local, StandIn.IpA));
+                Assert.Equal(resets + 2, StandIn.Printed("A", "reset"));
             }
             finally
             {
