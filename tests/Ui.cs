@@ -24,6 +24,12 @@ namespace Tests
             return (T)form.GetType().GetField(name, Own).GetValue(form);
         }
 
+        /// <summary>The text of the form's status strip label (tssl_Stat).</summary>
+        public static string Status(Form form)
+        {
+            return Get<ToolStripStatusLabel>(form, "tssl_Stat").Text;
+        }
+
         /// <summary>Calls one of the form's own methods, e.g. a handler the designer wired to an event.</summary>
         public static void Call(object form, string method, params object[] args)
         {

@@ -13,16 +13,10 @@ namespace Tests.RfidController
     {
         const string Uid2 = "0102030405060708";
 
-        static string Status(Form form)
-        {
-            return Ui.Get<ToolStripStatusLabel>(form, "tssl_Stat").Text;
-        }
-
         // Sets A's work mode through a connection of its own, as another tool on the bus would.
         static void SetWorkMode(WorkModeEnum mode)
         {
-            RfidReader reader = new RfidReader();
-            Assert.True(reader.RfidConnect(StandIn.IpA, 502));
+            RfidReader reader = StandIn.Connect(StandIn.IpA);
             WorkModeCfg cfg = new WorkModeCfg { Mode = mode, CacheTime = 300, ReadAddress = 0x10, ReadCount = 2 };
             Assert.Equal(ModbusErrEnum.MODBUS_ERR_NONE, reader.RfidSetWorkmode(0, cfg));
             Assert.Equal(ModbusErrEnum.MODBUS_ERR_NONE, reader.RfidWriteUserData(0, 0x10, 2, new byte[] { 0xCA, 0xFE, 0x12, 0x34 }));
@@ -33,7 +27,7 @@ namespace Tests.RfidController
         {
             Ui.Get<ComboBox>(form, "cb_ConnAddr").Text = addr;
             Ui.Get<Button>(form, "b_Connect").PerformClick();
-            Assert.True(Ui.Until(() => Status(form) == "Status: Connection established..."), Status(form));
+            Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Connection established..."), Ui.Status(form));
             Assert.Equal("Disconnect", Ui.Get<Button>(form, "b_Connect").Text);
         }
 
@@ -53,7 +47,7 @@ namespace Tests.RfidController
                     DataGridView grid = Ui.Get<DataGridView>(form, "dgv_Monitor");
 
                     monitor.Checked = true;
-                    Assert.True(Ui.Until(() => Status(form) == "Status: Please Change workmode to ACTIVE..."));
+                    Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Please Change workmode to ACTIVE..."));
                     Assert.False(poll.Enabled);
 
                     SetWorkMode(WorkModeEnum.RFID_WORKMODE_ACTIVE);
@@ -79,7 +73,7 @@ namespace Tests.RfidController
                     Assert.Equal(2, grid.Rows.Count);
 
                     Ui.Get<ToolStripMenuItem>(form, "saveToolStripMenuItem").PerformClick();
-                    Assert.True(Ui.Until(() => Status(form) == "Status: Stop Monitoring First..."));
+                    Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Stop Monitoring First..."));
 
                     monitor.Checked = false;
                     Assert.False(poll.Enabled);
@@ -102,7 +96,7 @@ namespace Tests.RfidController
                     monitor.Checked = true;
                     Assert.True(poll.Enabled);
                     Ui.Get<Button>(form, "b_Connect").PerformClick();
-                    Assert.True(Ui.Until(() => Status(form) == "Status: Disconnected..."));
+                    Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Disconnected..."));
                     Assert.False(poll.Enabled);
                     Assert.Equal("Connect", Ui.Get<Button>(form, "b_Connect").Text);
                 }
@@ -126,9 +120,9 @@ namespace Tests.RfidController
                 Assert.True(Ui.Get<RadioButton>(form, "rb_modbusrtu").Checked);
                 Assert.Equal("115200", Ui.Get<ComboBox>(form, "cb_BaudPort").Text);
                 Ui.Get<CheckBox>(form, "cb_DiagEnable").Checked = true;
-                Assert.True(Ui.Until(() => Status(form) == "Status: Please Change workmode to ACTIVE..."));
+                Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Please Change workmode to ACTIVE..."));
                 Ui.Get<Button>(form, "b_Connect").PerformClick();
-                Assert.True(Ui.Until(() => Status(form) == "Status: Disconnected..."));
+                Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Disconnected..."));
             }
         }
 

@@ -10,8 +10,7 @@ namespace Tests.RfidController
     {
         static string ReportedIp()
         {
-            RfidReader reader = new RfidReader();
-            Assert.True(reader.RfidConnect(StandIn.IpB, 502));
+            RfidReader reader = StandIn.Connect(StandIn.IpB);
             DeviceInfo info = null;
             Assert.Equal(ModbusErrEnum.MODBUS_ERR_NONE, reader.RfidGetDeviceInfo(ref info));
             reader.RfidDisconnect();

@@ -8,15 +8,9 @@ namespace Tests.RfidController
 {
     public class RfidTestTests
     {
-        static string Status(Form form)
-        {
-            return Ui.Get<ToolStripStatusLabel>(form, "tssl_Stat").Text;
-        }
-
         static ushort CmWorkMode()
         {
-            RfidReader reader = new RfidReader();
-            Assert.True(reader.RfidConnect(StandIn.IpA, 502));
+            RfidReader reader = StandIn.Connect(StandIn.IpA);
             byte[] val = null;
             Assert.Equal(ModbusErrEnum.MODBUS_ERR_NONE, reader.ModbusReadMultiRegisters(0xFF, 0xF400, 1, ref val));
             reader.RfidDisconnect();
@@ -31,7 +25,7 @@ namespace Tests.RfidController
                 form.Show();
                 Ui.Get<ComboBox>(form, "cb_ConnAddr").Text = StandIn.IpA;
                 Ui.Get<Button>(form, "b_Connect").PerformClick();
-                Assert.True(Ui.Until(() => Status(form) == "Status: Connection established, version:" + StandIn.Env("STANDIN_A_VERSION") + "..."), Status(form));
+                Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Connection established, version:" + StandIn.Env("STANDIN_A_VERSION") + "..."), Ui.Status(form));
 
                 Ui.Get<CheckBox>(form, "cb_write_mem").Checked = true;
                 Ui.Get<CheckBox>(form, "cb_read_mem").Checked = true;
@@ -43,7 +37,7 @@ namespace Tests.RfidController
                 start.PerformClick();
                 Assert.Equal("Stop", start.Text);
                 Assert.True(Ui.Until(() => start.Text == "Start", 20000));
-                Assert.True(Ui.Until(() => Status(form) == "Status: Test has stopped..."));
+                Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Test has stopped..."));
 
                 // A (version 40.xx, in P4_VER) is put into the bus work mode before the test.
                 Assert.Equal((ushort)CMWorkMode.CM_WORK_MODE_BUS, CmWorkMode());
@@ -60,13 +54,13 @@ namespace Tests.RfidController
 
                 Ui.Get<TextBox>(form, "tb_test_cnt").Text = "five";
                 start.PerformClick();
-                Assert.True(Ui.Until(() => Status(form) == "Status: Input Error!"));
+                Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Input Error!"));
                 Assert.Equal("Start", start.Text);
 
                 Ui.Get<TextBox>(form, "tb_test_cnt").Text = "1000";
                 start.PerformClick();
                 Ui.Get<ToolStripMenuItem>(form, "clearToolStripMenuItem").PerformClick();
-                Assert.True(Ui.Until(() => Status(form) == "Status: Clear is blocked, when testing"));
+                Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Clear is blocked, when testing"));
                 Assert.Equal(3, grid.Rows.Count);
                 start.PerformClick();
                 Assert.Equal("Start", start.Text);
