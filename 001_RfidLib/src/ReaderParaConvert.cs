@@ -43,7 +43,7 @@ namespace RfidLib
         {
             try
             {
-                int Offset = 0;
+                int Offset = off;
                 // A new object is created when the caller passes null, and it is returned through
                 // ref.
                 if (Info == null) Info = new ModuleInfo();
@@ -62,7 +62,7 @@ namespace RfidLib
         {
             try
             {
-                int Offset = 0;
+                int Offset = off;
                 if (Info == null) Info = new ProtocolStackInfo();
                 ushort Th;
                 Th = Tmp[Offset++];

@@ -173,10 +173,8 @@ namespace RfidLib
             //创建连接
             if (Commu == null)
             {
-                // This check is case-sensitive, so lower-case "com" is treated as an IP address
-                // here. RfidConnect upper-cases the string only to pick the default baud rate or
-                // port.
-                if (addr.Contains("COM"))
+                // Case-insensitive, as in RfidConnect, so "com3" is a serial port too.
+                if (addr.ToUpper().Contains("COM"))
                 {
                     Commu = new _Serial();
                     // Serial defaults to RTU and TCP defaults to Modbus TCP, unless
@@ -210,16 +208,16 @@ namespace RfidLib
         /// </summary>
         public void DestroyModbusMaster()
         {
-            // The link is closed before the sync thread is stopped, so a running loop may make one
-            // more failed call before the abort. GateWay is cleared so that gateway calls report a
-            // disconnect until the next RfidConnect.
+            // The sync thread is stopped before the link is closed, as the loop dereferences Commu.
+            // GateWay is cleared so that gateway calls report a disconnect until the next
+            // RfidConnect.
+            StopGateWaySync();
             if (Commu != null)
             {
                 Commu.Disconnect();
                 Commu.Dispose();
                 Commu = null;
             }
-            StopGateWaySync();
             GateWay = null;
         }
         #endregion
@@ -380,7 +378,7 @@ namespace RfidLib
             {
                 if (Info == null)
                     Info = new ModuleInfo();
-                ReaderParaConvert.ConvertArrayToModuleInfo(RegValue, 80, ref Info);
+                ReaderParaConvert.ConvertArrayToModuleInfo(RegValue, 0, ref Info);
             }
             return ErrCode;
         }
@@ -416,7 +414,7 @@ namespace RfidLib
             {
                 if (Info == null)
                     Info = new ProtocolStackInfo();
-                ReaderParaConvert.ConvertArrayToStackInfo(RegValue, 80, ref Info);
+                ReaderParaConvert.ConvertArrayToStackInfo(RegValue, 0, ref Info);
             }
             return ErrCode;
         }
@@ -656,7 +654,10 @@ namespace RfidLib
                     // When the status reports cached data, 0x78 (120) registers of cached data are
                     // read from 0xF004. The status is then read again, because the cache read can
                     // change the status flags.
-                    ErrCode = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF004, 0x78, ref ReqData);
+                    lock (Commu)
+                    {
+                        ErrCode = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF004, 0x78, ref ReqData);
+                    }
                     if (ErrCode == ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         // A ReadCnt of 0 shows the first 8 bytes as hex with no separator.
@@ -670,7 +671,10 @@ namespace RfidLib
                         {
                             Stat.CachedDataHex = Tool.ByteToHexString(ReqData, 0, Stat.ReadCnt * 2, " ");
                         }
-                        ErrCode = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF000, 4, ref ReqData);
+                        lock (Commu)
+                        {
+                            ErrCode = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF000, 4, ref ReqData);
+                        }
                         if (ErrCode == ModbusErrEnum.MODBUS_ERR_NONE)
                         {
                             temp = ReqData[0];
@@ -699,7 +703,10 @@ namespace RfidLib
         {
             if (Commu == null || !Commu.GetConnectStat())
                 return ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
-            return _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, RegAddr, RegCnt, RegValue);
+            lock (Commu)
+            {
+                return _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, RegAddr, RegCnt, RegValue);
+            }
         }
         /// <summary>
         /// Modbus多寄存器读操作
@@ -713,7 +720,10 @@ namespace RfidLib
         {
             if (Commu == null || !Commu.GetConnectStat())
                 return ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
-            return _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, RegAddr, RegCnt, ref RegValue);
+            lock (Commu)
+            {
+                return _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, RegAddr, RegCnt, ref RegValue);
+            }
         }
         #endregion
 
@@ -1171,9 +1181,8 @@ namespace RfidLib
             Req[1] = (byte)((addr >> 8) & 0xff);
             Req[2] = (byte)((addr >> 0) & 0xff);
             Req[3] = len;
-            // Only len bytes are copied, but the request keeps the full datas.Length, so any
-            // trailing bytes are sent as zeros.
-            Array.Copy(datas, 0, Req, 4, len);
+            // The whole payload is copied; the request is sized to datas.Length.
+            Array.Copy(datas, 0, Req, 4, datas.Length);
             if (GWCmdExec(rfid, Req, Req.Length, ref Resp, ref RespLen))
             {
                 return ModbusErrEnum.MODBUS_ERR_NONE;
@@ -1394,7 +1403,7 @@ namespace RfidLib
         public ModbusErrEnum Reset(byte DeviceId)
         {
             ModbusErrEnum ErrCode = _ModCmdExec.ModbusWriteSingleCoil(Commu, (byte)DeviceId, (ushort)0xFFFF, false);
-            if (ErrCode != ModbusErrEnum.MODBUS_ERR_DISCONNECTED || ErrCode != ModbusErrEnum.MODBUS_ERR_INTERNAL)
+            if (ErrCode != ModbusErrEnum.MODBUS_ERR_DISCONNECTED && ErrCode != ModbusErrEnum.MODBUS_ERR_INTERNAL)
                 ErrCode = ModbusErrEnum.MODBUS_ERR_NONE;
             return ErrCode;
         }
@@ -1406,7 +1415,7 @@ namespace RfidLib
         public ModbusErrEnum Reset2Upgrade(byte DeviceId)
         {
             ModbusErrEnum ErrCode = _ModCmdExec.ModbusWriteSingleCoil(Commu, (byte)DeviceId, (ushort)0xFFFE, false);
-            if (ErrCode != ModbusErrEnum.MODBUS_ERR_DISCONNECTED || ErrCode != ModbusErrEnum.MODBUS_ERR_INTERNAL)
+            if (ErrCode != ModbusErrEnum.MODBUS_ERR_DISCONNECTED && ErrCode != ModbusErrEnum.MODBUS_ERR_INTERNAL)
                 ErrCode = ModbusErrEnum.MODBUS_ERR_NONE;
             return ErrCode;
         }
@@ -1476,9 +1485,9 @@ namespace RfidLib
                     if (Cfg.powerEx[i] == null)
                         Cfg.powerEx[i] = new UhfPower();
                     Cfg.powerEx[i].power_r = RegValue[Offset++];
-                    Cfg.powerEx[i].power_r = (UInt16)(Cfg.powerEx[i].power_r | RegValue[Offset++]);
+                    Cfg.powerEx[i].power_r = (UInt16)((Cfg.powerEx[i].power_r << 8) | RegValue[Offset++]);
                     Cfg.powerEx[i].power_w = RegValue[Offset++];
-                    Cfg.powerEx[i].power_w = (UInt16)(Cfg.powerEx[i].power_w | RegValue[Offset++]);
+                    Cfg.powerEx[i].power_w = (UInt16)((Cfg.powerEx[i].power_w << 8) | RegValue[Offset++]);
                 }
             }
             return ErrCode;
@@ -1657,7 +1666,10 @@ namespace RfidLib
                             // bk_len/2 assumes TagLenth is even. An odd length would leave the
                             // last byte unread.
                             int bk_len = (off + 240 < TagLenth ? 240 : TagLenth - off);
-                            ErrCode = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)(3 + reg_addr + off / 2), (ushort)(bk_len / 2), ref buf);
+                            lock (Commu)
+                            {
+                                ErrCode = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)(3 + reg_addr + off / 2), (ushort)(bk_len / 2), ref buf);
+                            }
                             if (ErrCode == ModbusErrEnum.MODBUS_ERR_NONE)
                             {
                                 Array.Copy(buf, 0, RegValue, off, bk_len);
@@ -1669,7 +1681,10 @@ namespace RfidLib
                     }
                     else
                     {
-                        ErrCode = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)(3 + reg_addr), (ushort)(TagLenth / 2), ref RegValue);
+                        lock (Commu)
+                        {
+                            ErrCode = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)(3 + reg_addr), (ushort)(TagLenth / 2), ref RegValue);
+                        }
                         if (ErrCode != ModbusErrEnum.MODBUS_ERR_NONE)
                         {
                             return null;

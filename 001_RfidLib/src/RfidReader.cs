@@ -151,7 +151,7 @@ namespace RfidLib
 			if (Commu == null)
 			{
 				// 先创建串口或网口
-				if (addr.Contains("COM"))
+				if (addr.ToUpper().Contains("COM"))
 				{
 					Commu = new _Serial();
 					_SetCommuProtocol(ModbusProtocolEnum.MODBUS_PROTOCOL_RTU);
@@ -183,15 +183,15 @@ namespace RfidLib
 		/// </summary>
 		public void DestroyModbusMaster()
 		{
+			// The sync thread dereferences Commu and GateWay, so it is stopped before either is
+			// set to null.
+			StopGateWaySync();
 			if (Commu != null)
 			{
 				Commu.Disconnect();
 				Commu.Dispose();
 				Commu = null;
 			}
-			// The sync thread dereferences GateWay, so it is stopped before GateWay is set to
-			// null.
-			StopGateWaySync();
 			GateWay = null;
 		}
 		#endregion
@@ -356,7 +356,7 @@ namespace RfidLib
 			{
 				if (Info == null)
 					Info = new ModuleInfo();
-				ReaderParaConvert.ConvertArrayToModuleInfo(val, 80, ref Info);
+				ReaderParaConvert.ConvertArrayToModuleInfo(val, 0, ref Info);
 			}
 			
 			return Res;
@@ -383,7 +383,7 @@ namespace RfidLib
 			{
 				if (Info == null)
 					Info = new ProtocolStackInfo();
-				ReaderParaConvert.ConvertArrayToStackInfo(val, 80, ref Info);
+				ReaderParaConvert.ConvertArrayToStackInfo(val, 0, ref Info);
 			}
 			
 			return Res;
@@ -650,7 +650,10 @@ namespace RfidLib
 				// shown space-separated; for example, ReadCnt 4 gives 8 bytes.
 				if (Stat.DataCached)
 				{
-					Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF004, 120, ref val);
+					lock (Commu)
+					{
+						Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF004, 120, ref val);
+					}
 					if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 					{
 						if (Stat.ReadCnt == 0)
@@ -663,7 +666,10 @@ namespace RfidLib
 						}
 						// Status and error code are read again after the data fetch. ReadAddr and
 						// ReadCnt keep their first values, and the last read decides Res.
-						Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF000, 0x4, ref val);
+						lock (Commu)
+						{
+							Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF000, 0x4, ref val);
+						}
 						if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 						{
 							Temp2 = val[0];
@@ -693,7 +699,10 @@ namespace RfidLib
 		{
 			if (Commu == null || !Commu.GetConnectStat())
 				return ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
-			return _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, RegAddr, RegCnt, RegValue);
+			lock (Commu)
+			{
+				return _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, RegAddr, RegCnt, RegValue);
+			}
 		}
 
 		/// <summary>
@@ -708,7 +717,10 @@ namespace RfidLib
 		{
 			if (Commu == null || !Commu.GetConnectStat())
 				return ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
-			return _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, RegAddr, RegCnt, ref RegValue);
+			lock (Commu)
+			{
+				return _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, RegAddr, RegCnt, ref RegValue);
+			}
 		}
 		#endregion
 		
@@ -1154,13 +1166,12 @@ namespace RfidLib
 			byte[] cmd = new byte[4 + datas.Length];
 			byte[] recv = null;
 			int recvLen = 0;
-			// Command 0x12. Only len bytes are copied, but the frame length comes from
-			// datas.Length, so any bytes past len go out as zeros.
+			// Command 0x12. The whole payload is copied; the frame length comes from datas.Length.
 			cmd[0] = 0x12;
 			cmd[1] = (byte)((addr >> 8) & 0xFF);
 			cmd[2] = (byte)(addr & 0xFF);
 			cmd[3] = len;
-			Array.Copy(datas, 0, cmd, 4, len);
+			Array.Copy(datas, 0, cmd, 4, datas.Length);
 			if (GWCmdExec(rfid, cmd, cmd.Length, ref recv, ref recvLen))
 			{
 				return ModbusErrEnum.MODBUS_ERR_NONE;
@@ -1605,7 +1616,10 @@ namespace RfidLib
 					// One read carries at most 240 bytes, which is 120 registers.
 					if (bytcnt <= 240)// 上限
 					{
-						Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)(0x0003 + reg_addr), (ushort)(bytcnt >> 1), ref val);
+						lock (Commu)
+						{
+							Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)(0x0003 + reg_addr), (ushort)(bytcnt >> 1), ref val);
+						}
 						if (Res != ModbusErrEnum.MODBUS_ERR_NONE)
 						{
 							return null;
@@ -1621,7 +1635,10 @@ namespace RfidLib
 							// moves on by j/2. Example: bytcnt 500 gives reads of 240, 240 and 20
 							// bytes at reg_addr + 3, + 123 and + 243.
 							int len = ((j + 240) < bytcnt ? 240 : (bytcnt - j));
-							Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)((ushort)(0x0003 + reg_addr) + (j >> 1)), (ushort)(len >> 1), ref temp);
+							lock (Commu)
+							{
+								Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)((ushort)(0x0003 + reg_addr) + (j >> 1)), (ushort)(len >> 1), ref temp);
+							}
 							if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 							{
 								Array.Copy(temp, 0, val, j, len);

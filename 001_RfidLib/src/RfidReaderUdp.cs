@@ -173,8 +173,8 @@ namespace RfidLib
                 }
                 catch
                 {
-                    // This return skips Disconnect and Dispose, leaving the socket to the
-                    // finalizer.
+                    comm.Disconnect();
+                    comm.Dispose();
                     return ModbusErrEnum.MODBUS_ERR_DATA;
                 }
                 // The lock only guards against another thread holding this same local comm object.

@@ -38,8 +38,7 @@ namespace RfidLib
 			// Two bits give four RSSI levels, 0 to 3.
 			RssiLevel = ((Stat >> (int)RfidStatBits.BIT_RSSI_L) & 0x3);
 			IsProtocol14443 = Tool.GetBit16(Stat, (int)RfidStatBits.BIT_IS_EMV);
-			// Always set here, whatever the status bits hold.
-			IsProtocol18K6C = true; // hf is 14443, lf or uhf is 18k6c
+			IsProtocol18K6C = !IsProtocol14443; // hf is 14443, lf or uhf is 18k6c
 		}
 	}
 }

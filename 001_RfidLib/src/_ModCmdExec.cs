@@ -134,7 +134,7 @@ namespace RfidLib
                         Commu.LastRespFrame = Tool.ByteToHexString(Buffer, (byte)(COff), (byte)(Goff - COff), " ");
                         // A reply is accepted only from the same device and for the same function.
                         // Masking 0x7F lets an exception reply (function | 0x80) match. A mismatch
-                        // keeps waiting until timeout.
+                        // is skipped, and the wait goes on until timeout.
                         if (Req.DeviceID == Resp.DeviceID && Req.Cmd == (Resp.Cmd & 0x7F))
                         {
 
@@ -142,6 +142,8 @@ namespace RfidLib
                             break;
 
                         }
+                        COff = Goff;
+                        Result = _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_TIMEOUT;
 
                     }
 
@@ -197,6 +199,8 @@ namespace RfidLib
             }
             catch
             {
+
+                Err = _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_COMMU_COLSED;
 
             }
 
@@ -286,9 +290,8 @@ namespace RfidLib
                     else Err = ModbusErrEnum.MODBUS_ERR_FRAME;              //帧错误
 
                 }
-
-                // This overwrites the FRAME error set above with the device's own status.
-                Err = Resp.Errcode;
+                // Otherwise the device's own status is the result.
+                else Err = Resp.Errcode;
 
             }
 
@@ -427,11 +430,11 @@ namespace RfidLib
                         ColiValue = new byte[Bytecnt];
 
                     }
-                    Array.Copy(Resp.RegValue, ColiValue, Bytecnt);
+                    if (Resp.ByteCnt == Bytecnt) Array.Copy(Resp.RegValue, ColiValue, Bytecnt);
+                    else Err = ModbusErrEnum.MODBUS_ERR_FRAME;              //帧错误
 
                 }
-
-                Err = Resp.Errcode;
+                else Err = Resp.Errcode;
 
             }
 

@@ -233,7 +233,7 @@ namespace RfidLib
 			}
 		
 			// try calc crc16
-			crc16 = Tool.CalcCRC16(sour_data, 0, index);
+			crc16 = Tool.CalcCRC16(sour_data, off, index - off);
 			if ((sour_data[index++] != (crc16 & 0xFF)) || 
 				(sour_data[index++] != ((crc16 >> 8) & 0xFF)))
 			{

@@ -147,9 +147,9 @@ namespace RfidLib
         /// </summary>
         override public void Disconnect()
         {
-            // Throws NullReferenceException if Connect never reached GetStream.
-            tcpDataStream.Close();
-            tcpDataStream.Dispose();
+            // The stream is null if Connect never reached GetStream; the client is closed anyway.
+            tcpDataStream?.Close();
+            tcpDataStream?.Dispose();
 
             client.Close();
         }

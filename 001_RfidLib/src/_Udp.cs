@@ -15,13 +15,11 @@ namespace RfidLib
         private IPAddress DstIp;
         private IPEndPoint remoteIpep, remoteIpep2;
         private bool _disposed = false;
-        private UdpClient client = new UdpClient();
+        private UdpClient client;
  
         public _Udp()
         {
 
-            // Replaces the client created by the field initializer, so that earlier instance is
-            // dropped without being closed.
             client = new UdpClient();
             _CommuType = CommuTypEnum.COMMU_TYP_UDP;
 
@@ -216,8 +214,8 @@ namespace RfidLib
             try
             {
 
-                // Drops at most one queued datagram. Any further stale datagrams stay queued.
-                if (client.Available > 0)
+                // Drops every queued datagram.
+                while (client.Available > 0)
                 {
 
                     byte[] response = client.Receive(ref remoteIpep2);
