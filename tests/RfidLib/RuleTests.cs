@@ -25,6 +25,7 @@ namespace Tests.RfidLib
             Assert.Equal(DISCONNECTED, r.Reset(0));					// checked by the transport
             Assert.Equal(DISCONNECTED, r.UhfRfidWriteEpc(0, 0x3000, new byte[12], 0));	// after the antenna check
             Assert.Equal(DISCONNECTED, RfidReaderUdp.Reset("not-an-ip"));				// UDP: cannot be sent
+            Assert.Equal(DISCONNECTED, RfidReaderUdp.Reset(new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0), "not-an-ip"));
         }
 
         [Fact]
