@@ -183,6 +183,17 @@ namespace Tests.MelbeTra
             Assert.Equal(".www.example.com.", new DnsPacket(Cat(head, txt, a)).Answers[1].name);
         }
 
+        [Fact]
+        public void DnsUncompressedAnswerNameIsReadInPlace()
+        {
+            // the first answer writes its name out in full; the second, a pointer, follows it
+            var p = new DnsPacket(Cat(Hex("0000 8180 0001 0002 0000 0000"), Name("example.com"), Hex("0001 0001"),
+                Name("example.com"), Hex("0001 0001 00000E10 0004 5DB8D822"), Hex("C00C 0001 0001 00000E10 0004 C0000201")));
+            Assert.Equal(new[] { ".example.com.", ".example.com." }, p.Answers.Select(a => a.name));
+            Assert.Equal(new[] { 3600, 3600 }, p.Answers.Select(a => a.TTL));
+            Assert.Equal(new[] { "93.184.216.34", "192.0.2.1" }, p.Answers.Select(a => a.rescData));
+        }
+
         [Theory]
         [InlineData("3001 880B 0002 0007 00000009 ABCD", 12)] // S only
         [InlineData("2081 880B 0002 0007 00000009 ABCD", 12)] // A only

@@ -8,7 +8,7 @@ namespace MelbeTra.DNS
     {
         /*
          *  all types are byte arry[]
-         *  name:2B
+         *  name:2B pointer, or the name itself up to its 0 byte
          *  type:2B
          *  class:2B
          *  TTL:4B
@@ -35,8 +35,9 @@ namespace MelbeTra.DNS
                     response.AnswerType = AnswerType.AdditionalRecords;
                 }
                 response.Postion = postion;
-                response.name = ByteConvert.getNameEnd(rawData, ((rawData[postion] & 0x3F) << 8) | rawData[postion + 1]);
-                postion += 2;
+                bool pointer = (rawData[postion] & 0xC0) == 0xC0;
+                response.name = ByteConvert.getNameEnd(rawData, pointer ? ((rawData[postion] & 0x3F) << 8) | rawData[postion + 1] : postion);
+                postion += pointer ? 2 : response.name.Length;
                 int type = (rawData[postion++] << 8) | rawData[postion++];
                 int @class = (rawData[postion++] << 8) | rawData[postion++];
                 response.dnsType = (DnsType)(UInt16)type;
@@ -55,7 +56,7 @@ namespace MelbeTra.DNS
                         break;
                 }
                 postion += response.payLength;
-                response.length = 12 + response.payLength;
+                response.length = postion - response.Postion;
                 responses.Add(response);
             }
             return responses;
