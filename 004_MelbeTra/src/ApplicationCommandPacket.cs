@@ -41,11 +41,11 @@ namespace MelbeTra
                 {
                     CommandTypeHead cth = new CommandTypeHead();
                     cth.Postion = index;
-                    index += s.Length + 1;
                     cth.Length = s.Length + 1;
                     cth.Content = s;
                     comHeadList.Add(cth);
                 }
+                index += s.Length + 1;
             }
             return comHeadList;
         }

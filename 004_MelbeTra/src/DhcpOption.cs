@@ -13,6 +13,11 @@ namespace MelbeTra
             List<DhcpOption> options = new List<DhcpOption>();
             while(postion<rawData.Length&&rawData[postion]!=0xff)
             {
+                if(rawData[postion]==0)
+                {
+                    postion++;
+                    continue;
+                }
                 if(postion+2>=rawData.Length||postion+2+rawData[postion+1]>rawData.Length)
                 {
                     break;

@@ -108,7 +108,7 @@ namespace MelbeTra
                 {
                     ret += b.ToString("X2") + ":";
                 }
-                return ret.Substring(0,ret.Length-1);
+                return ret.TrimEnd(':');
             }
         }
         public string SName

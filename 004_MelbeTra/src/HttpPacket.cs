@@ -46,7 +46,7 @@ namespace MelbeTra
                             comHeadList.Add(cth);
                         }
                         //if the Html data is not empty
-                        if(strData.Length-comData.Length>10)
+                        if(strData.Length-comData.Length>4)
                         {
                             CommandTypeHead comma = new CommandTypeHead();
                             comma.Content = "\\r\\n";

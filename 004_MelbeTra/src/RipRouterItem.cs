@@ -14,7 +14,7 @@ namespace MelbeTra
         public static List<RipRouterItem> CreatRouterItem(byte[] rawData,int postion)
         {
             List<RipRouterItem> routerItems = new List<RipRouterItem>();
-            while (postion < rawData.Length)
+            while (postion + 20 <= rawData.Length)
             {
                 RipRouterItem item = new RipRouterItem();
                 item.AddressFamily = ByteConvert.ToInt16(ByteConvert.getSubByteArry(rawData,postion,2));
