@@ -65,7 +65,13 @@ namespace RfidController
             else
             {
                 Rfid.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_PROTOCOL_TCP : ModbusProtocolEnum.MODBUS_PROTOCOL_RTU);
-                byte deviceId = byte.Parse(tb_deviceID.Text);
+                byte deviceId;
+                int baudPort;
+                if (!byte.TryParse(tb_deviceID.Text, out deviceId) || !int.TryParse(cb_BaudPort.Text.Trim(), out baudPort))
+                {
+                    SetStatus("Input Error!");
+                    return;
+                }
                 
                 bool result = false;
                 // IDs 0 and 255 both go through RfidConnect, and device info is then queried with
@@ -73,10 +79,10 @@ namespace RfidController
                 if (deviceId == 0 || deviceId == 255)
                 {
                     deviceId = 0;
-                    result = Rfid.RfidConnect(cb_ConnAddr.Text.Trim(), int.Parse(cb_BaudPort.Text.Trim()));
+                    result = Rfid.RfidConnect(cb_ConnAddr.Text.Trim(), baudPort);
                 }
                 else
-                    result = Rfid.CreateModbusMaster(cb_ConnAddr.Text.Trim(), int.Parse(cb_BaudPort.Text.Trim()));
+                    result = Rfid.CreateModbusMaster(cb_ConnAddr.Text.Trim(), baudPort);
 
                 if (result)
                 {
@@ -143,7 +149,12 @@ namespace RfidController
             }
             else
             {
-                byte deviceId = byte.Parse(tb_deviceID.Text);
+                byte deviceId;
+                if (!byte.TryParse(tb_deviceID.Text, out deviceId))
+                {
+                    SetStatus("Input Error!");
+                    return;
+                }
                 // Device info is queried again before every start, so a lost connection is
                 // reported here rather than inside the loop.
                 if (Rfid.RfidGetDeviceInfo(deviceId,ref _DeviceInfo) != ModbusErrEnum.MODBUS_ERR_NONE)
@@ -417,11 +428,11 @@ namespace RfidController
                 if (Para.TestCount == 0)
                 {
                     // Stopping goes through the button handler on the UI thread, which clears
-                    // IsTestStarted and resets the button text. The loop ends here, so no pass
-                    // runs beyond the count.
+                    // IsTestStarted and resets the button text; a test the user stopped already is
+                    // left stopped. The loop ends here, so no pass runs beyond the count.
                     BeginInvoke(new EventHandler((object e, EventArgs an) =>
                         {
-                            b_test_Click(this, null);
+                            if (IsTestStarted) b_test_Click(this, null);
 
                         })
                     );

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using RfidController;
@@ -66,6 +67,55 @@ namespace Tests.RfidController
                 Assert.Equal("Start", start.Text);
                 Ui.Get<ToolStripMenuItem>(form, "clearToolStripMenuItem").PerformClick();
                 Assert.Equal(0, grid.Rows.Count);
+                form.Close();
+            }
+        }
+
+        // Bad input in the connect and start clicks: the status tells it, the click throws nothing.
+        [Fact]
+        public void BadDeviceIdOrPortReportsAnInputError()
+        {
+            using (RfidTest form = new RfidTest())
+            {
+                form.Show();
+                Button connect = Ui.Get<Button>(form, "b_Connect");
+                Action<Button, string> click = (b, status) =>
+                {
+                    b.PerformClick();
+                    Assert.True(Ui.Until(() => Ui.Status(form) == "Status: " + status), Ui.Status(form));
+                };
+                Ui.Get<ComboBox>(form, "cb_ConnAddr").Text = StandIn.IpA;
+                Ui.Get<ComboBox>(form, "cb_BaudPort").Text = "port";
+                click(connect, "Input Error!");
+                Ui.Get<ComboBox>(form, "cb_BaudPort").Text = "502";
+                click(connect, "Connection established, version:" + StandIn.Env("STANDIN_A_VERSION") + "...");
+                Ui.Get<TextBox>(form, "tb_deviceID").Text = "";
+                click(Ui.Get<Button>(form, "b_test"), "Input Error!");
+                click(connect, "Disconnected...");
+                click(connect, "Input Error!");
+                Assert.Equal("Connect", connect.Text);
+                form.Close();
+            }
+        }
+
+        // A stop clicked while the last counted pass runs is not undone when that pass ends.
+        [Fact]
+        public void AStopDuringTheLastPassStaysStopped()
+        {
+            using (RfidTest form = new RfidTest())
+            {
+                form.Show();
+                Ui.Get<ComboBox>(form, "cb_ConnAddr").Text = StandIn.IpA;
+                Ui.Get<Button>(form, "b_Connect").PerformClick();
+                Assert.True(Ui.Until(() => Ui.Get<Button>(form, "b_Connect").Text == "Disconnect"));
+                Ui.Get<TextBox>(form, "tb_test_cnt").Text = "1";
+                Ui.Get<TextBox>(form, "tb_test_interval").Text = "1000";
+                Button start = Ui.Get<Button>(form, "b_test");
+                start.PerformClick();
+                Assert.True(Ui.Until(() => Ui.Get<DataGridView>(form, "dgv_test_result").Rows.Count == 1));
+                start.PerformClick();
+                Assert.False(Ui.Until(() => start.Text == "Stop", 2000));
+                Assert.Equal("Status: Test has stopped...", Ui.Status(form));
                 form.Close();
             }
         }
