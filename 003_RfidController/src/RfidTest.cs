@@ -264,7 +264,7 @@ namespace RfidController
                     result.SuccCnt, 
                     result.MatchedCnt, 
                     ((float)result.MatchedCnt/(float)result.TestCnt).ToString("0.000%"),
-                    result.TotalTestTime/result.TestCnt});
+                    ((float)result.TotalTestTime/(float)result.TestCnt).ToString("F2")});
                 }
                 else
                 {
@@ -275,7 +275,7 @@ namespace RfidController
                     result.SuccCnt, 
                     result.MatchedCnt, 
                     ((float)result.SuccCnt/(float)result.TestCnt).ToString("0.000%"),
-                    result.TotalTestTime/result.TestCnt});
+                    ((float)result.TotalTestTime/(float)result.TestCnt).ToString("F2")});
                 }
             })
             );
@@ -385,6 +385,8 @@ namespace RfidController
                         WriteMemResult.Data = Tool.ByteToHexString(WriteMemBuf, 0, WriteMemBuf.Length);
                         WriteMemSucc = true;
                     }
+                    else
+                        WriteMemSucc = false;
                     WriteMemResult.TotalTestTime += Environment.TickCount - TestTime;
                     WriteMemResult.TestCnt++;
                     UpdateTestResult(WriteMemResult, Para.DataCheck);
@@ -402,8 +404,8 @@ namespace RfidController
 
                         if (Para.DataCheck)
                         {
-                            // Until a write or read has succeeded there is no reference, so the
-                            // first read counts as matched.
+                            // Until a write or read has succeeded, and after a failed write, there
+                            // is no reference, so that read counts as matched.
                             if (WriteMemSucc == false || ReadMemBuf.SequenceEqual(WriteMemBuf))
                             {
                                 ReadMemResult.MatchedCnt++;
