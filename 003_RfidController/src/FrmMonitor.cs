@@ -106,9 +106,9 @@ namespace RfidController
             {
                 Rfid.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_PROTOCOL_TCP : ModbusProtocolEnum.MODBUS_PROTOCOL_RTU);
 
-                // The second field is a baud rate for serial and a TCP port otherwise. int.Parse
-                // throws if it is not a whole number.
-                if (Rfid.RfidConnect(cb_ConnAddr.Text.Trim(), int.Parse(cb_BaudPort.Text.Trim())))
+                // The second field is a baud rate for serial and a TCP port otherwise. One that is
+                // not a whole number fails the connect.
+                if (int.TryParse(cb_BaudPort.Text.Trim(), out int baudPort) && Rfid.RfidConnect(cb_ConnAddr.Text.Trim(), baudPort))
                 {
                     // Set only after a successful connect.
                     IsSerialCommu = cb_ConnAddr.Text.ToUpper().Contains("COM");
@@ -214,7 +214,7 @@ namespace RfidController
                                          Stat.ReadCnt,
                                          Stat.CachedDataHex,
                                          Stat.RssiLevel,
-                                         "'" + DateTime.Now.ToString() + "." + DateTime.Now.Millisecond.ToString() );
+                                         "'" + string.Format("{0}.{0:fff}", DateTime.Now) );
                 }
                 else
                 {
@@ -231,7 +231,7 @@ namespace RfidController
                                              Stat.ReadCnt,
                                              Stat.CachedDataHex,
                                              Stat.RssiLevel,
-                                             "'" + DateTime.Now.ToString() + "." + DateTime.Now.Millisecond.ToString());
+                                             "'" + string.Format("{0}.{0:fff}", DateTime.Now));
                     }
                     else if ((dgv_Monitor[1, dgv_Monitor.Rows.Count - 1].Value != null && Info.UidStr != null && dgv_Monitor[1, dgv_Monitor.Rows.Count - 1].Value.ToString() != Info.UidStr) ||
                         (dgv_Monitor[4, dgv_Monitor.Rows.Count - 1].Value != null && Stat.CachedDataHex != null && dgv_Monitor[4, dgv_Monitor.Rows.Count - 1].Value.ToString() != Stat.CachedDataHex &&
@@ -243,7 +243,7 @@ namespace RfidController
                                              Stat.ReadCnt,
                                              Stat.CachedDataHex,
                                              Stat.RssiLevel,
-                                             "'" + DateTime.Now.ToString() + "." + DateTime.Now.Millisecond.ToString());
+                                             "'" + string.Format("{0}.{0:fff}", DateTime.Now));
                     }
                     else
                     {
@@ -266,7 +266,7 @@ namespace RfidController
                 // column 7, so the next read starts a new row.
                 if (dgv_Monitor.Rows.Count > 0 && dgv_Monitor[7, dgv_Monitor.Rows.Count - 1].Value == null)
                 {
-                    dgv_Monitor[7, dgv_Monitor.Rows.Count - 1].Value = "'" + DateTime.Now.ToString() + "." + DateTime.Now.Millisecond.ToString();
+                    dgv_Monitor[7, dgv_Monitor.Rows.Count - 1].Value = "'" + string.Format("{0}.{0:fff}", DateTime.Now);
                 }
             }
         }

@@ -126,6 +126,20 @@ namespace Tests.RfidController
             }
         }
 
+        [Fact]
+        public void ConnectWithANonNumericPortReportsAFailedConnect()
+        {
+            using (FrmMonitor form = new FrmMonitor())
+            {
+                form.Show();
+                Ui.Get<ComboBox>(form, "cb_ConnAddr").Text = StandIn.IpA;
+                Ui.Get<ComboBox>(form, "cb_BaudPort").Text = "port";
+                Ui.Get<Button>(form, "b_Connect").PerformClick();
+                Assert.True(Ui.Until(() => Ui.Status(form) == "Status: Connection establishment failed..."), Ui.Status(form));
+                Assert.Equal("Connect", Ui.Get<Button>(form, "b_Connect").Text);
+            }
+        }
+
         // ShowReadResult's rule: a row stays open while the same tag and data are read, keeping the
         // strongest RSSI; another UID, or cached data appearing, opens a new row; a read with no tag
         // and no data closes the open row with the leave time.
