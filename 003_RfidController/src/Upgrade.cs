@@ -73,9 +73,8 @@ namespace RfidController
                 reader.SetCommuProtocol(rb_modbustcp.Checked ? ModbusProtocolEnum.MODBUS_PROTOCOL_TCP : ModbusProtocolEnum.MODBUS_PROTOCOL_RTU);
                 address = cb_ConnAddr.Text.Trim();
                 // For Modbus TCP this field holds the port (502 by default), so baudrate carries
-                // the port number too. Int32.Parse throws on an empty or non-numeric entry.
-                baudrate = Int32.Parse(cb_BaudPort.Text.Trim());
-                if (reader.RfidConnect(address, baudrate))
+                // the port number too. An empty or non-numeric entry fails the connect.
+                if (Int32.TryParse(cb_BaudPort.Text.Trim(), out baudrate) && reader.RfidConnect(address, baudrate))
                 {
                     reader.RfidGetDeviceInfo(ref Deviceinfo);
                     // The first two version characters pick which targets are offered: "40" shows
@@ -248,7 +247,7 @@ namespace RfidController
                     return;
                 }
                 MacCheck();
-                // Blocks a second concurrent transfer. The worker clears it in its finally block.
+                // Blocks a second concurrent transfer. The worker clears it when it ends.
                 IsUpgrading = true;
                 Thread thread = null;
 
@@ -340,7 +339,18 @@ namespace RfidController
         private void UpgradeProcessUnsized(Object obj)
         {
             String FilePath = (String)obj;
-            FileStream fs = new FileStream(FilePath, FileMode.Open);
+            FileStream fs;
+            try
+            {
+                fs = new FileStream(FilePath, FileMode.Open);
+            }
+            catch
+            {
+                // A file that cannot be opened (locked, not writable) ends the upgrade here.
+                AddDebugInfo("Upgrade failed, please check the file.", Color.Red);
+                IsUpgrading = false;
+                return;
+            }
             FileInfo fileInfo = new FileInfo(FilePath);
             BinaryReader sr = new BinaryReader(fs);
             UpgradePara uppara = new UpgradePara();
@@ -510,7 +520,18 @@ namespace RfidController
         private void UpgradeProcess(Object obj)
         {
             String FilePath = (String)obj;
-            FileStream fs = new FileStream(FilePath, FileMode.Open);
+            FileStream fs;
+            try
+            {
+                fs = new FileStream(FilePath, FileMode.Open);
+            }
+            catch
+            {
+                // A file that cannot be opened (locked, not writable) ends the upgrade here.
+                AddDebugInfo("Upgrade failed, please check the file.", Color.Red);
+                IsUpgrading = false;
+                return;
+            }
             FileInfo fileInfo = new FileInfo(FilePath);
             BinaryReader sr = new BinaryReader(fs);
             UpgradePara uppara = new UpgradePara();
@@ -554,6 +575,13 @@ namespace RfidController
                     return;
                 }
 
+                // A file larger than the image area is refused before the erase.
+                if (fileLength > PkgCntMax * 128)
+                {
+                    AddDebugInfo("Upgrade failed, please check the file.", Color.Red);
+                    return;
+                }
+
                 uppara.BufIndex = 0;
                 // The index-0 packet starts the transfer. Its failure is reported as an erase
                 // failure, and no data is sent until it succeeds.
@@ -563,9 +591,9 @@ namespace RfidController
                     return;
                 }
 
-                // Exactly PkgCntMax packets of 128 bytes are sent whatever the file size. Once the
-                // file is exhausted, the remaining packets are all zeros. The image area is
-                // PkgCntMax × 128 bytes, e.g. 512 × 128 = 65,536.
+                // Exactly PkgCntMax packets of 128 bytes are sent. Once the file is exhausted, the
+                // remaining packets are all zeros. The image area is PkgCntMax × 128 bytes, e.g.
+                // 512 × 128 = 65,536; a file filling it ends with its last full packet.
                 while (uppara.BufIndex < PkgCntMax)
                 {
                     if (!loadfile)
@@ -573,7 +601,7 @@ namespace RfidController
                         buflen = sr.Read(uppara.Buffer, 0, 128);
                         readLength += buflen;
 
-                        if (buflen != 128)
+                        if (buflen != 128 || readLength == fileLength)
                         {
                             if (readLength == fileLength)
                             {

@@ -72,6 +72,45 @@ namespace Tests.RfidController
             }
         }
 
+        // RF module 1 (version 41.xx) takes 512 records of 128 bytes: a file filling them all is
+        // sent and checked; a locked file or a larger one is reported as a bad file.
+        [Fact]
+        public void UpgradesAFileFillingTheImageAndReportsALockedOrLargerOne()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "rf1.bin");
+            byte[] data = Firmware(file, 512 * 128);
+            try
+            {
+                using (Upgrade form = new Upgrade())
+                {
+                    form.Show();
+                    Connect(form, StandIn.IpA);
+                    Ui.Get<RadioButton>(form, "rb_RF1").Checked = true;
+                    Action badFile = () =>
+                    {
+                        Ui.Get<RichTextBox>(form, "rtb_DebugInfo").Clear();
+                        Ui.AnswerFileDialog(Ui.Get<OpenFileDialog>(form, "openFileDialog_bin"), file);
+                        Ui.Get<Button>(form, "b_file_select").PerformClick();
+                        Ui.Get<Button>(form, "b_upgrade").PerformClick();
+                        Assert.True(Ui.Until(() => Log(form).Contains("Upgrade failed, please check the file."), 20000), Log(form));
+                    };
+                    using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.None))
+                        badFile();
+
+                    UpgradeWith(form, file);
+                    Assert.Equal(data, File.ReadAllBytes(StandIn.Env("STANDIN_A_IMG") + ".1"));
+
+                    Firmware(file, 512 * 128 + 1);
+                    badFile();
+                    form.Close();
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         [Fact]
         public void UpgradesAUhfReadersProtocolStackIn76ByteRecords()
         {
