@@ -72,13 +72,13 @@ namespace RfidController
                     foreach (var item in CaptureDeviceList.Instance)
                     {
                         item.Open();
-                        // Combo items and LocalNetworkPhyAddr are filled in the same order, one
-                        // per adapter, so SelectedIndex addresses both.
+                        // Combo items, LocalNetworkPhyAddr and LocalNetworkIPEP are filled in the
+                        // same order, one per adapter, so SelectedIndex addresses all three.
                         if (item.MacAddress.Equals(LocalNetworkPhyAddr[cb_NetworkList.SelectedIndex]))
                         {
                             // Cleared before the capture thread starts so only this scan's packets
                             // are shown.
-                            DeviceInfoLstCap.Clear();
+                            lock (threadLock) DeviceInfoLstCap.Clear();
                             Thread th = new Thread(new ParameterizedThreadStart(CapThreadMethod));
                             th.IsBackground = true;
                             th.Start(item);
@@ -139,8 +139,8 @@ namespace RfidController
                     var arp = packet.Extract<ArpPacket>();
                     string mac = arp.SenderHardwareAddress.ToString();
                     // PhysicalAddress.ToString gives uppercase hex with no separators, so this
-                    // matches the six characters anywhere in the sender's hardware address.
-                    if (mac.Contains("1CE3E8"))
+                    // matches the vendor prefix at the start of the sender's hardware address.
+                    if (mac.StartsWith("1CE3E8"))
                     {
                         // The list is filled from the capture callback thread.
                         lock (threadLock)
@@ -171,12 +171,15 @@ namespace RfidController
 
                     IPInterfaceProperties properties = adapter.GetIPProperties();
                     var unicastIPAddressInformationCollection = properties.UnicastAddresses;
+                    // One endpoint per adapter, on LocalPort, so SelectedIndex addresses it too: the
+                    // adapter's first IPv4 address, or any address when it has none.
+                    LocalNetworkIPEP.Add(new IPEndPoint(IPAddress.Any, LocalPort));
                     foreach (var x in unicastIPAddressInformationCollection)
                     {
                         if (x.Address.AddressFamily == AddressFamily.InterNetwork)
                         {
-                            // One endpoint per IPv4 address, all on LocalPort.
-                            LocalNetworkIPEP.Add(new IPEndPoint(x.Address, LocalPort));
+                            LocalNetworkIPEP[LocalNetworkIPEP.Count - 1] = new IPEndPoint(x.Address, LocalPort);
+                            break;
                         }
                     }
                 }

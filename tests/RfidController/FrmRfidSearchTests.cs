@@ -68,5 +68,35 @@ namespace Tests.RfidController
                 dlg.Close();
             }
         }
+
+        // Each listed adapter's scan queries from that adapter's own address: tX has 10.78.0.1,
+        // tY none (listed in either order after vpc, the test network's adapter).
+        [Fact]
+        public void ScanQueriesFromTheChosenAdaptersAddress()
+        {
+            try
+            {
+                foreach (string c in new[] { "link add tX type veth peer name tY", "addr add 10.78.0.1/24 dev tX", "link set tX up", "link set tY up" })
+                    Process.Start("ip", c).WaitForExit();
+                Thread.Sleep(500);
+                using (FrmRfidSearch form = new FrmRfidSearch())
+                {
+                    form.Show();
+                    ComboBox adapters = Ui.Get<ComboBox>(form, "cb_NetworkList");
+                    foreach (var want in new[] { new { name = "tX(", ip = IPAddress.Parse("10.78.0.1") }, new { name = "tY(", ip = IPAddress.Any } })
+                    {
+                        adapters.SelectedIndex = adapters.Items.Cast<string>().ToList().FindIndex(n => n.StartsWith(want.name));
+                        Ui.Get<Button>(form, "b_Scan").PerformClick();
+                        Assert.Equal(want.ip, Ui.Get<IPEndPoint>(form, "LocalIP")?.Address);
+                    }
+                }
+            }
+            finally
+            {
+                Process.Start("ip", "link del tX").WaitForExit();
+                // The capture devices are listed once per process: a later scan must not meet tX.
+                SharpPcap.CaptureDeviceList.Instance.Refresh();
+            }
+        }
     }
 }
