@@ -35,7 +35,7 @@ public static class UICulture
                 ResourceManager manager = new ResourceManager(form.GetType());
 
                 //在窗体上为各控件绑定新的文本资源
-                form.Text = manager.GetString("$this.Text");
+                form.Text = manager.GetString("$this.Text") ?? form.Text;
 
                 foreach (Control ctrl in form.Controls)
                 {
