@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -96,6 +98,19 @@ namespace Tests.RfidController
                 Process.Start("ip", "link del tX").WaitForExit();
                 // The capture devices are listed once per process: a later scan must not meet tX.
                 SharpPcap.CaptureDeviceList.Instance.Refresh();
+            }
+        }
+
+        // With no adapter up but the loopback, the window still opens: the program keeps running.
+        [Fact]
+        public void OpensWithNoAdapterUp()
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RfidController.exe");
+            using (Process p = Process.Start(new ProcessStartInfo("unshare", "-n sh -c 'ip link set lo up; exec mono \"" + exe + "\" FrmRfidSearch'") { UseShellExecute = false, RedirectStandardError = true }))
+            {
+                bool exited = p.WaitForExit(6000);
+                if (!exited) p.Kill();
+                Assert.False(exited, exited ? p.StandardError.ReadToEnd() : "");
             }
         }
     }
