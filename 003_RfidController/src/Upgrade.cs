@@ -333,24 +333,33 @@ namespace RfidController
         }
 
         /// <summary>
+        /// Opens the firmware file. One that cannot be opened (locked, not writable) is reported
+        /// and ends the upgrade: null is returned and the upgrading flag is cleared.
+        /// </summary>
+        private FileStream OpenUpgradeFile(String FilePath)
+        {
+            try
+            {
+                return new FileStream(FilePath, FileMode.Open);
+            }
+            catch
+            {
+                AddDebugInfo("Upgrade failed, please check the file.", Color.Red);
+                IsUpgrading = false;
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Sends a header packet with the file's length and name, then 76-byte packets with no
         /// fixed count. Used for NETX targets and the protocol file.
         /// </summary>
         private void UpgradeProcessUnsized(Object obj)
         {
             String FilePath = (String)obj;
-            FileStream fs;
-            try
-            {
-                fs = new FileStream(FilePath, FileMode.Open);
-            }
-            catch
-            {
-                // A file that cannot be opened (locked, not writable) ends the upgrade here.
-                AddDebugInfo("Upgrade failed, please check the file.", Color.Red);
-                IsUpgrading = false;
+            FileStream fs = OpenUpgradeFile(FilePath);
+            if (fs == null)
                 return;
-            }
             FileInfo fileInfo = new FileInfo(FilePath);
             BinaryReader sr = new BinaryReader(fs);
             UpgradePara uppara = new UpgradePara();
@@ -520,18 +529,9 @@ namespace RfidController
         private void UpgradeProcess(Object obj)
         {
             String FilePath = (String)obj;
-            FileStream fs;
-            try
-            {
-                fs = new FileStream(FilePath, FileMode.Open);
-            }
-            catch
-            {
-                // A file that cannot be opened (locked, not writable) ends the upgrade here.
-                AddDebugInfo("Upgrade failed, please check the file.", Color.Red);
-                IsUpgrading = false;
+            FileStream fs = OpenUpgradeFile(FilePath);
+            if (fs == null)
                 return;
-            }
             FileInfo fileInfo = new FileInfo(FilePath);
             BinaryReader sr = new BinaryReader(fs);
             UpgradePara uppara = new UpgradePara();
