@@ -9,7 +9,7 @@ namespace Common
        {
            
            // Throws NullReferenceException if the SqlConnectStr entry is absent.
-           get { return ConfigurationManager. ConnectionStrings["SqlConnectStr"].ConnectionString; }
+           get { return ConfigurationManager.ConnectionStrings["SqlConnectStr"].ConnectionString; }
        }
 
        public static string SqlIp
@@ -20,7 +20,7 @@ namespace Common
        public static string GetCfgStr(string setting)
        {
            // Returns null when the key is not present.
-           return System.Configuration.ConfigurationManager.AppSettings[setting];
+           return ConfigurationManager.AppSettings[setting];
        }
 
     }

@@ -45,9 +45,7 @@ namespace Common
                  // the path allows fails instead of being split.
                  byte[] buffer = new byte[Datalen];
 
-                 PingReply reply = pingSender.Send(ip, Timeout, buffer, options);
-
-                 return reply;
+                 return pingSender.Send(ip, Timeout, buffer, options);
              }
          }
 
