@@ -13,25 +13,25 @@ namespace MelbeTra
         public byte OP
         {
             get{
-                return this.rawData[0];
+                return this.rawData[DhcpFields.OPPostion];
             }
         }
         public HardLayers HType
         {
             get{
-                return (HardLayers) this.rawData[1];
+                return (HardLayers) this.rawData[DhcpFields.HTypePostion];
             }
         }
         public byte HLen
         {
             get{
-                return this.rawData[2];
+                return this.rawData[DhcpFields.HLenPostion];
             }
         }
         public byte Hops
         {
             get{
-                return this.rawData[3];
+                return this.rawData[DhcpFields.HopsPostion];
             }
         }
         public string XID

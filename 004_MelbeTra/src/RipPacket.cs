@@ -14,14 +14,14 @@ namespace MelbeTra
         {
             get
             {
-                return (RipCommandType) this.rawData[0];
+                return (RipCommandType) this.rawData[RipFields.CommandPostion];
             }
         }
         public int Version
         {
             get
             {
-                return this.rawData[1];
+                return this.rawData[RipFields.VersionPostion];
             }
         }
         public List<RipRouterItem> RouterItem

@@ -33,8 +33,8 @@ namespace MelbeTra.DNS
             return new DnsQuery()
             {
                 name = ByteConvert.ToASCIIString(name.ToArray()),
-                DnsType = (DnsType)(UInt16) type,
-                DnsClass =(DnsClass)(UInt16)Class,
+                DnsType = (DnsType)type,
+                DnsClass = (DnsClass)Class,
                 Length = postion - tmp
             };
         }

@@ -40,8 +40,8 @@ namespace MelbeTra.DNS
                 postion += pointer ? 2 : response.name.Length;
                 int type = (rawData[postion++] << 8) | rawData[postion++];
                 int @class = (rawData[postion++] << 8) | rawData[postion++];
-                response.dnsType = (DnsType)(UInt16)type;
-                response.dnsClass = (DnsClass)(UInt16)@class;
+                response.dnsType = (DnsType)type;
+                response.dnsClass = (DnsClass)@class;
                 response.TTL = ByteConvert.ToInt32(rawData.Skip(postion).Take(4).ToArray());
                 postion += 4;
                 response.payLength = ByteConvert.ToInt16(rawData.Skip(postion).Take(2).ToArray());
