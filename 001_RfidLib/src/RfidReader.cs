@@ -1,7 +1,5 @@
 using System;
 using System.Net;
-using RfidLib;
-using System.Net.Sockets;
 using System.Threading;
 using System.Collections.Generic;
 
@@ -313,7 +311,7 @@ namespace RfidLib
 			lock (Commu)
 			{
 				// 40 registers make the 80 bytes passed to the converter.
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF100, 40, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_DEVICE_INFO, (ushort)RegMap.REG_CNT_DEVICE_INFO, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -350,7 +348,7 @@ namespace RfidLib
 			byte[] val = new byte[256];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF600, 10, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_UHF_MODULE_INFO, (ushort)RegMap.REG_CNT_UHF_MODULE_INFO, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -377,7 +375,7 @@ namespace RfidLib
 			byte[] val = new byte[256];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF700, 70, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_STACK, (ushort)RegMap.REG_CNT_STACK, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -405,7 +403,7 @@ namespace RfidLib
 			byte[] val = new byte[256];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF200, 0x9, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_WORKMODE_CFG, (ushort)RegMap.REG_CNT_WORKMODE_CFG, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -454,7 +452,7 @@ namespace RfidLib
 			}
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusWriteSingleRegister(Commu, SourDeviceId, 0xF126, DstDeviceId);
+				Res = _ModCmdExec.ModbusWriteSingleRegister(Commu, SourDeviceId, (ushort)RegMap.REG_ADDR_DEVICE_ID, DstDeviceId);
 			}
 			
 			return Res;
@@ -475,7 +473,7 @@ namespace RfidLib
 			{
 				// Only the low 16 bits go out in one register. Callers pass a setting code that
 				// fits, not a raw rate like 115200, which would not fit.
-				Res = _ModCmdExec.ModbusWriteSingleRegister(Commu, DeviceId, 0xF127, (UInt16)(baudrate));
+				Res = _ModCmdExec.ModbusWriteSingleRegister(Commu, DeviceId, (ushort)RegMap.REG_ADDR_BAUDRATE, (UInt16)(baudrate));
 			}
 			
 			return Res;
@@ -518,7 +516,7 @@ namespace RfidLib
 			}
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, TcpDefaultDeviceId, 0xF120, 6, val);
+				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, TcpDefaultDeviceId, (ushort)RegMap.REG_ADDR_IP, 6, val);
 			}
 			
 			return Res;
@@ -554,7 +552,7 @@ namespace RfidLib
 			}
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, deviceID, 0xF120, 6, val);
+				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, deviceID, (ushort)RegMap.REG_ADDR_IP, 6, val);
 			}
 
 			return Res;
@@ -589,7 +587,7 @@ namespace RfidLib
 
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, 0xF200, 7, val);
+				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_WORKMODE_CFG, 7, val);
 			}
 			
 			return Res;
@@ -606,7 +604,7 @@ namespace RfidLib
 			val[1] = (byte)Protocol;
 			lock (Commu) 
 			{
-				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, 0xF300, 1, val);
+				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_RFID_PROTOCOL, (ushort)RegMap.REG_CNT_RFID_PROTOCOL, val);
 			}
 			
 			return Res;
@@ -628,7 +626,7 @@ namespace RfidLib
 			byte[] val = new byte[256];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF000, 0x4, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_RFID_STAT, 4, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -652,7 +650,7 @@ namespace RfidLib
 				{
 					lock (Commu)
 					{
-						Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF004, 120, ref val);
+						Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_MAPPED_MEM_DATA, (ushort)RegMap.REG_CNT_MAPPED_MEM_DATA, ref val);
 					}
 					if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 					{
@@ -668,7 +666,7 @@ namespace RfidLib
 						// ReadCnt keep their first values, and the last read decides Res.
 						lock (Commu)
 						{
-							Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF000, 0x4, ref val);
+							Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_RFID_STAT, 4, ref val);
 						}
 						if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 						{
@@ -743,9 +741,9 @@ namespace RfidLib
 				// at 0xE000. The 5 registers hold 8 UID bytes followed by a big-endian memory
 				// size.
 				if (_Cust == Customized.Lanralor)
-					Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0, 5, ref val);
+					Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0, (ushort)RegMap.REG_CNT_TAG_INFO_15693, ref val);
 				else
-					Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xE000, 5, ref val);
+					Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_TAG_INFO_15693, (ushort)RegMap.REG_CNT_TAG_INFO_15693, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -770,7 +768,7 @@ namespace RfidLib
 			byte[] val = new byte[16];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xE100, 7, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_TAG_INFO_14443A, (ushort)RegMap.REG_CNT_TAG_INFO_14443A, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -807,7 +805,7 @@ namespace RfidLib
 			byte[] val = new byte[100];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xE107, 35, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_TAG_RECORD_14443A, (ushort)RegMap.REG_CNT_TAG_RECORD_14443A, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -859,7 +857,7 @@ namespace RfidLib
 				// The Lanralor customization shifts user data up by 5 registers. RfidWriteUserData
 				// applies the same shift.
 				if (_Cust == Customized.Lanralor)
-					Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)(0x05 + (UInt16)ReadAddr), ReadCnt, ref Data);
+					Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)(0x05 + ReadAddr), ReadCnt, ref Data);
 				else
 					Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, ReadAddr, ReadCnt, ref Data);
 			}
@@ -952,7 +950,7 @@ namespace RfidLib
 			// takes at least 30 ms plus I/O time.
 			if (GateWay == null || !GetConnectionStat())
 				return;
-			byte[] outputData = new byte[130];
+			byte[] outputData = new byte[GateWayIO.IO_LEN];
 			// The address is copied once at thread start. A later StartGateWaySync(string) changes
 			// ConnectAddr only for the thread it starts.
 			string _ConnectAddr = ConnectAddr;
@@ -962,7 +960,7 @@ namespace RfidLib
 				// connection. In TCP read-only mode they are read through RfidReaderUdp instead.
 				if (GateWay.RfidCtrlEnabled || Commu.CommuType == CommuTypEnum.COMMU_TYP_SERIAL)
 				{
-					GateWay.Errcode = ModbusReadMultiRegisters(0, 0x0000, GateWay.RegCnt, ref GateWay.Input);
+					GateWay.Errcode = ModbusReadMultiRegisters(0, GateWayIO.RegAddr, GateWay.RegCnt, ref GateWay.Input);
 				}
 				else if (Commu.CommuType == CommuTypEnum.COMMU_TYP_TCPIP && !GateWay.RfidCtrlEnabled)
 				{
@@ -995,7 +993,7 @@ namespace RfidLib
 						// 单字节交换
 						Tool.DataSwap(ref outputData, 0, outputData.Length);
 						// The write result replaces the Errcode left by the input read.
-						GateWay.Errcode = ModbusWriteMultiRegisters(0, 0x0000, GateWay.RegCnt, outputData);
+						GateWay.Errcode = ModbusWriteMultiRegisters(0, GateWayIO.RegAddr, GateWay.RegCnt, outputData);
 						// After the write, outputData is refilled with the unswapped Output.
 						Array.Copy(GateWay.Output, outputData, outputData.Length);
 					}
@@ -1013,7 +1011,7 @@ namespace RfidLib
 			lock (Commu)
 			{
 				// The mode is sent as one register to the fixed device id TcpDefaultDeviceId.
-				Res = _ModCmdExec.ModbusWriteSingleRegister(Commu, TcpDefaultDeviceId, 0xF400, (byte)mode);
+				Res = _ModCmdExec.ModbusWriteSingleRegister(Commu, TcpDefaultDeviceId, (ushort)RegMap.REG_ADDR_CM_WORK_MODE, (byte)mode);
 			}
 			
 			return Res;
@@ -1027,7 +1025,7 @@ namespace RfidLib
 			byte[] val = new byte[256];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, TcpDefaultDeviceId, 0xF128, 5, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, TcpDefaultDeviceId, (ushort)RegMap.REG_ADDR_GW_AUTO_MODE, (ushort)RegMap.REG_CNT_GW_AUTO_MODE, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -1059,7 +1057,7 @@ namespace RfidLib
 			}
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, TcpDefaultDeviceId, 0xF128, 5, val);
+				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, TcpDefaultDeviceId, (ushort)RegMap.REG_ADDR_GW_AUTO_MODE, (ushort)RegMap.REG_CNT_GW_AUTO_MODE, val);
 			}
 			
 			return Res;
@@ -1102,7 +1100,7 @@ namespace RfidLib
 			int recvLen = 0;
 			// Command byte 0x01 reads the UID. An empty reply gives MODBUS_ERR_ADDR, and every
 			// handshake failure is reported as MODBUS_ERR_TIMEOUT.
-			datas[0] = 0x01;
+			datas[0] = (byte)GwCmd.GwCmd_ReadUid;
 			if (GWCmdExec(rfid, datas, datas.Length, ref recv, ref recvLen))
 			{
 				UidLen = recvLen;
@@ -1137,7 +1135,7 @@ namespace RfidLib
 			int recvLen = 0;
 			// Command 0x11 with a big-endian address and a byte count. GWCmdExec enlarges datas if
 			// the reply does not fit.
-			cmd[0] = 0x11;
+			cmd[0] = (byte)GwCmd.GwCmd_Read;
 			cmd[1] = (byte)((addr >> 8) & 0xFF);
 			cmd[2] = (byte)(addr & 0xFF);
 			cmd[3] = len;
@@ -1167,7 +1165,7 @@ namespace RfidLib
 			byte[] recv = null;
 			int recvLen = 0;
 			// Command 0x12. The whole payload is copied; the frame length comes from datas.Length.
-			cmd[0] = 0x12;
+			cmd[0] = (byte)GwCmd.GwCmd_Write;
 			cmd[1] = (byte)((addr >> 8) & 0xFF);
 			cmd[2] = (byte)(addr & 0xFF);
 			cmd[3] = len;
@@ -1347,11 +1345,11 @@ namespace RfidLib
 			ushort PackIndex = para.BufIndex;
 			// BufIndex 0, or 9999 in pure upgrade state, passes 0 as the record parameter; every
 			// other index passes 64.
-			if (PackIndex == 0 || PackIndex == 9999) // 9999为纯升级状态
+			if (PackIndex == 0 || PackIndex == UpgradePara.BUF_INDEX_END) // 9999为纯升级状态
 				PackIndex = 0x0;
 			else
 				PackIndex = 64;
-			return _ModCmdExec.ModbusWriteFile(Commu, DeviceId, 1, para.BufIndex, PackIndex, para.Buffer);
+			return _ModCmdExec.ModbusWriteFile(Commu, DeviceId, UpgradePara.FILE_NUMBER, para.BufIndex, PackIndex, para.Buffer);
 		}
 
 		/// <summary>
@@ -1365,7 +1363,7 @@ namespace RfidLib
 		{
 			if (Commu == null || !Commu.GetConnectStat())
 				return ModbusErrEnum.MODBUS_ERR_DISCONNECTED;
-			return _ModCmdExec.ModbusWriteFile(Commu, DeviceId, 1, para.BufIndex, RecordNum, para.Buffer);
+			return _ModCmdExec.ModbusWriteFile(Commu, DeviceId, UpgradePara.FILE_NUMBER, para.BufIndex, RecordNum, para.Buffer);
 		}
 
 		/// <summary>
@@ -1410,7 +1408,7 @@ namespace RfidLib
 			byte[] val = new byte[256];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF303, 27, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_UHF_REGION, (ushort)RegMap.REG_CNT_UHF_REGION, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -1433,7 +1431,7 @@ namespace RfidLib
 			byte[] val = new byte[256];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF301, 35, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_UHF_CFG, (ushort)RegMap.REG_CNT_UHF_CFG, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -1450,7 +1448,7 @@ namespace RfidLib
 			byte[] val = new byte[256];
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, 0xF301, 42, ref val);
+				Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_UHF_CFG, (ushort)RegMap.REG_CNT_UHF_CFG_EX, ref val);
 			}
 			if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 			{
@@ -1492,7 +1490,7 @@ namespace RfidLib
 			ReaderParaConvert.UhfFreqToConvertArray(ref val, 0, Cfg);
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, 0xF303, 27, val);
+				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_UHF_REGION, (ushort)RegMap.REG_CNT_UHF_REGION, val);
 			}
 			return Res;
 		}
@@ -1512,7 +1510,7 @@ namespace RfidLib
 			ReaderParaConvert.UhfCfgToConvertArray(ref val, 0, Cfg);
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, 0xF301, 35, val);
+				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_UHF_CFG, (ushort)RegMap.REG_CNT_UHF_CFG, val);
 			}
 			return Res;
 		}
@@ -1543,13 +1541,13 @@ namespace RfidLib
 				else
 				{
 					// A null powerEx entry is sent as read power 12 and write power 18.
-					val[k++] = 0; val[k++] = 12;
-					val[k++] = 0; val[k++] = 18;
+					val[k++] = 0; val[k++] = UhfPower.DEFAULT_POWER_R;
+					val[k++] = 0; val[k++] = UhfPower.DEFAULT_POWER_W;
 				}
 			}
 			lock (Commu)
 			{
-				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, 0xF301, 42, val);
+				Res = _ModCmdExec.ModbusWriteMultiRegisters(Commu, DeviceId, (ushort)RegMap.REG_ADDR_UHF_CFG, (ushort)RegMap.REG_CNT_UHF_CFG_EX, val);
 			}
 			return Res;
 		}
@@ -1637,7 +1635,7 @@ namespace RfidLib
 							int len = ((j + 240) < bytcnt ? 240 : (bytcnt - j));
 							lock (Commu)
 							{
-								Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)((ushort)(0x0003 + reg_addr) + (j >> 1)), (ushort)(len >> 1), ref temp);
+								Res = _ModCmdExec.ModbusReadRegisters(Commu, DeviceId, (ushort)(0x0003 + reg_addr + (j >> 1)), (ushort)(len >> 1), ref temp);
 							}
 							if (Res == ModbusErrEnum.MODBUS_ERR_NONE)
 							{
