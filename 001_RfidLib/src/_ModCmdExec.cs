@@ -1,7 +1,4 @@
 using System;
-using System.Net.Sockets;
-using Microsoft.Win32;
-using System.Runtime.Serialization.Formatters.Binary;
 
 namespace RfidLib
 {
@@ -26,7 +23,7 @@ namespace RfidLib
         public  static _ModCmdExecErrEnum _ModbusSend(_Communication Commu, _ModbusFrame Req)
         {
 
-            byte[] Buffer = new byte[256];
+            byte[] Buffer = new byte[_ModbusFrame.MODBUS_FRAME_LEN_MAX];
             int Goff = 0;
             _ModCmdExecErrEnum Result = _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_SEND;
 
@@ -81,7 +78,7 @@ namespace RfidLib
         {
 
 
-            byte[] Buffer = new byte[256];
+            byte[] Buffer = new byte[_ModbusFrame.MODBUS_FRAME_LEN_MAX];
             int Goff = 0;
             ModbusProtocolEnum ProtocolType = Req.ModbusProtocol;
             System.DateTime StartTime = System.DateTime.Now;
@@ -263,10 +260,10 @@ namespace RfidLib
             _ModbusFrame Resp = new _ModbusFrame();
             ModbusErrEnum Err = ModbusErrEnum.MODBUS_ERR_NONE;
 
-            // The limit is 123 registers (0x7B), so request and reply fit the frame buffers.
-            if (RegCnt > 0x7B) return ModbusErrEnum.MODBUS_ERR_PARAM;
+            // The limit is 123 registers, so request and reply fit the frame buffers.
+            if (RegCnt > _ModbusFrame.MODBUS_REG_CNT_MAX) return ModbusErrEnum.MODBUS_ERR_PARAM;
             Req.DeviceID = DeviceId;
-            Req.Cmd = 0x03;                     //命令码
+            Req.Cmd = (byte)ModbusCmdEnum.MODBUS_CMD_READ_MULTI_REG;                     //命令码
             Req.RegAddr = RegAddr;              //寄存器起始地址
             Req.RegCnt = RegCnt;                //访问寄存器数数
 
@@ -316,7 +313,7 @@ namespace RfidLib
             ModbusErrEnum Err = ModbusErrEnum.MODBUS_ERR_NONE;
 
             Req.DeviceID = DeviceId;
-            Req.Cmd = 0x06;
+            Req.Cmd = (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_SINGLE_REG;
             Req.RegAddr = RegAddr;
             Req.RegCnt = 0x01;
             // The value is big-endian in the frame, as Modbus requires. For example, 0x1234
@@ -359,13 +356,13 @@ namespace RfidLib
             {
 
                 Req.DeviceID = DeviceId;
-                Req.Cmd = 0x10;
+                Req.Cmd = (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_MULTI_REG;
                 Req.RegAddr = RegAddr;
                 Req.RegCnt = RegCnt;
-                // Computed before the range check. For example, 0x7B registers give 246 bytes,
+                // Computed before the range check. For example, 123 registers give 246 bytes,
                 // which fits in a byte.
                 Req.ByteCnt = (byte)(Req.RegCnt << 1);
-                if (RegCnt > 0x7B) return ModbusErrEnum.MODBUS_ERR_PARAM;
+                if (RegCnt > _ModbusFrame.MODBUS_REG_CNT_MAX) return ModbusErrEnum.MODBUS_ERR_PARAM;
                 if (RegValue == null || RegValue.Length < Req.ByteCnt) return ModbusErrEnum.MODBUS_ERR_PARAM;
                 Array.Copy(RegValue, Req.RegValue, Req.ByteCnt);
 
@@ -409,7 +406,7 @@ namespace RfidLib
             ModbusErrEnum Err = ModbusErrEnum.MODBUS_ERR_NONE;
 
             Req.DeviceID = DeviceId;
-            Req.Cmd = 0x01;
+            Req.Cmd = (byte)ModbusCmdEnum.MODBUS_CMD_READ_MULTI_COIL;
             Req.RegAddr = ColiAddr;
             Req.RegCnt = CoilCnt;
 
@@ -460,7 +457,7 @@ namespace RfidLib
 
 
             Req.DeviceID = DeviceId;
-            Req.Cmd = 0x05;
+            Req.Cmd = (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_SINGLE_COIL;
             Req.RegAddr = ColiAddr;
             Req.RegCnt = 0x01;
             Req.ByteCnt = 0x02;
@@ -502,7 +499,7 @@ namespace RfidLib
             {
 
                 Req.DeviceID = DeviceId;
-                Req.Cmd = 0x0F;
+                Req.Cmd = (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_MULTI_COIL;
                 Req.RegAddr = ColiAddr;
                 Req.RegCnt = CoilCnt;
                 // CoilCnt above 2040 wraps the byte count.
@@ -554,7 +551,7 @@ namespace RfidLib
                 Req.DeviceID = DeviceId;
                 // The sub-request header is reference type 6, then the file number, record number
                 // and record count, each big-endian. The record data follows.
-                Req.Cmd = 0x15;
+                Req.Cmd = (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_FILE;
                 if (Buffer == null || Buffer.Length < (RecordNum << 1)) 
                 {
 

@@ -18,29 +18,29 @@ namespace RfidLib
 			byte index = 0;
 
 			// if dst_data null, create new one
-			if (dst_data == null) dst_data = new byte[256];
+			if (dst_data == null) dst_data = new byte[_ModbusFrame.MODBUS_FRAME_LEN_MAX];
 
 			dst_data[index++] = frame.DeviceID;
 			dst_data[index++] = frame.Cmd;
 
 			switch (frame.Cmd)
 			{
-				case 0x03:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_READ_MULTI_REG:
 					dst_data[index++] = (byte)((frame.RegAddr >> 8) & 0xFF);
 					dst_data[index++] = (byte)(frame.RegAddr & 0xFF);
 					dst_data[index++] = (byte)((frame.RegCnt >> 8) & 0xFF);
 					dst_data[index++] = (byte)(frame.RegCnt & 0xFF);
 				break;
 
-				case 0x05:
-				case 0x06:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_SINGLE_COIL:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_SINGLE_REG:
 					dst_data[index++] = (byte)((frame.RegAddr >> 8) & 0xFF);
 					dst_data[index++] = (byte)(frame.RegAddr & 0xFF);
 					dst_data[index++] = frame.RegValue[0];
 					dst_data[index++] = frame.RegValue[1];
 				break;
 
-				case 0x10:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_MULTI_REG:
 					dst_data[index++] = (byte)((frame.RegAddr >> 8) & 0xFF);
 					dst_data[index++] = (byte)(frame.RegAddr & 0xFF);
 					dst_data[index++] = (byte)((frame.RegCnt >> 8) & 0xFF);
@@ -61,7 +61,7 @@ namespace RfidLib
 
 				break;
 
-				case 0x15:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_FILE:
 					dst_data[index++] = frame.ByteCnt;
 					Array.Copy(frame.RegValue, 0, dst_data, index, frame.ByteCnt);
 					index += frame.ByteCnt;
@@ -105,22 +105,22 @@ namespace RfidLib
 
 			switch (frame.Cmd)
 			{
-				case 0x03:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_READ_MULTI_REG:
 					dst_data[index++] = (byte)((frame.RegAddr >> 8) & 0xFF);
 					dst_data[index++] = (byte)(frame.RegAddr & 0xFF);
 					dst_data[index++] = (byte)((frame.RegCnt >> 8) & 0xFF);
 					dst_data[index++] = (byte)(frame.RegCnt & 0xFF);
 				break;
 
-				case 0x05:
-				case 0x06:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_SINGLE_COIL:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_SINGLE_REG:
 					dst_data[index++] = (byte)((frame.RegAddr >> 8) & 0xFF);
 					dst_data[index++] = (byte)(frame.RegAddr & 0xFF);
 					dst_data[index++] = frame.RegValue[0];
 					dst_data[index++] = frame.RegValue[1];
 				break;
 
-				case 0x10:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_MULTI_REG:
 					dst_data[index++] = (byte)((frame.RegAddr >> 8) & 0xFF);
 					dst_data[index++] = (byte)(frame.RegAddr & 0xFF);
 					dst_data[index++] = (byte)((frame.RegCnt >> 8) & 0xFF);
@@ -139,7 +139,7 @@ namespace RfidLib
 
 				break;
 
-				case 0x15:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_FILE:
 					dst_data[index++] = frame.ByteCnt;
 					Array.Copy(frame.RegValue, 0, dst_data, index, frame.ByteCnt);
 					index += frame.ByteCnt;
@@ -155,8 +155,8 @@ namespace RfidLib
 			if (index > 0)
 			{
 				// tcp pkg remain length field update
-				dst_data[4] = 0;
-				dst_data[5] = (byte)(index - 6);
+				dst_data[_ModbusFrame.MODBUS_TCP_LEN_POS_H] = 0;
+				dst_data[_ModbusFrame.MODBUS_TCP_LEN_POS_L] = (byte)(index - 6);
 			}
 
 			return index;
@@ -185,7 +185,7 @@ namespace RfidLib
 
 			switch (frame.Cmd)
 			{
-				case 0x03:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_READ_MULTI_REG:
 					frame.ByteCnt = sour_data[index++];
 					// The 5 covers id, command, byte count and two CRC bytes, e.g. ByteCnt 4 needs
 					// at least 9 bytes.
@@ -195,7 +195,7 @@ namespace RfidLib
 					index += frame.ByteCnt;
 				break;
 
-				case 0x06:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_SINGLE_REG:
 					if (data_len < 8) return _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_RECVING;
 					frame.RegAddr = sour_data[index++];
 					frame.RegAddr = (ushort)((frame.RegAddr << 8) | sour_data[index++]);
@@ -203,7 +203,7 @@ namespace RfidLib
 					frame.RegValue[1] = sour_data[index++];
 				break;
 
-				case 0x10:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_MULTI_REG:
 					if (data_len < 8) return _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_RECVING;
 					frame.RegAddr = sour_data[index++];
 					frame.RegAddr = (ushort)((frame.RegAddr << 8) | sour_data[index++]);
@@ -211,7 +211,7 @@ namespace RfidLib
 					frame.RegCnt = (ushort)((frame.RegCnt << 8) | sour_data[index++]);
 				break;
 
-				case 0x15:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_FILE:
 					frame.ByteCnt = sour_data[index++];
 					if (data_len < (frame.ByteCnt + 5)) return _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_RECVING;
 
@@ -279,7 +279,7 @@ namespace RfidLib
 			frame.Errcode = ModbusErrEnum.MODBUS_ERR_NONE;
 			switch (frame.Cmd)
 			{
-				case 0x03:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_READ_MULTI_REG:
 					frame.ByteCnt = sour_data[index++];
 					// The 9 covers the seven-byte header, the command and the byte count.
 					if (data_len < (frame.ByteCnt + 9)) return _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_RECVING;
@@ -288,7 +288,7 @@ namespace RfidLib
 					index += frame.ByteCnt;
 				break;
 
-				case 0x06:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_SINGLE_REG:
 					if (data_len < 12) return _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_RECVING;
 					frame.RegAddr = sour_data[index++];
 					frame.RegAddr = (ushort)((frame.RegAddr << 8) | sour_data[index++]);
@@ -296,7 +296,7 @@ namespace RfidLib
 					frame.RegValue[1] = sour_data[index++];
 				break;
 
-				case 0x10:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_MULTI_REG:
 					if (data_len < 12) return _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_RECVING;
 					frame.RegAddr = sour_data[index++];
 					frame.RegAddr = (ushort)((frame.RegAddr << 8) | sour_data[index++]);
@@ -304,7 +304,7 @@ namespace RfidLib
 					frame.RegCnt = (ushort)((frame.RegCnt << 8) | sour_data[index++]);
 				break;
 
-				case 0x15:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_FILE:
 					frame.ByteCnt = sour_data[index++];
 					if (data_len < (frame.ByteCnt + 9)) return _ModCmdExecErrEnum._MOD_CMD_EXEC_ERR_RECVING;
 
@@ -335,17 +335,17 @@ namespace RfidLib
 			int pduLen = 0;
 			switch(req.Cmd)
 			{
-				case 3:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_READ_MULTI_REG:
 				// A read of 10 registers replies with command, byte count and 20 data bytes: 22.
 				pduLen = 2 + (req.RegCnt << 1);
 				break;
 
-				case 6:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_SINGLE_REG:
 				// Write replies echo command, address and value or count: 5 bytes.
 				pduLen = 5;
 				break;
 
-				case 16:
+				case (byte)ModbusCmdEnum.MODBUS_CMD_WRITE_MULTI_REG:
 				pduLen = 5;
 				break;
 			}
