@@ -1,7 +1,4 @@
 using System;
-using System.Net.Sockets;
-using Microsoft.Win32;
-using System.Runtime.Serialization.Formatters.Binary;
 
 namespace RfidLib
 {
@@ -85,9 +82,7 @@ namespace RfidLib
             {
 
                 RfidOut[i].ConverToArray(ref Output, offset);
-                // The input length is reused as the stride. Output blocks are also 32 bytes, so
-                // the offsets match.
-                offset += Rfid_In.RFID_INBUF_LEN;
+                offset += Rfid_Out.RFID_OUTBUF_LEN;
 
             }
 

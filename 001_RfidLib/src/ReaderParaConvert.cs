@@ -1,6 +1,5 @@
 /***实现数组位置到应用数据转换****/
 
-using RfidLib;
 using System;
 namespace RfidLib
 {
@@ -49,8 +48,8 @@ namespace RfidLib
                 if (Info == null) Info = new ModuleInfo();
                 Info.ModuleVer = Tool.ByteToHexString(Tmp, Offset, 4, ".");
                 Offset += 4;
-                Info.ModuleSn = Tool.AsciiToString(Tmp, Offset, 16);
-                Offset += 16;
+                Info.ModuleSn = Tool.AsciiToString(Tmp, Offset, ModuleInfo.MODULE_SN_LEN);
+                Offset += ModuleInfo.MODULE_SN_LEN;
             }
             catch
             {
@@ -85,10 +84,10 @@ namespace RfidLib
                 Tlen = Tlen << 8 | Tmp[Offset++];
                 // The name length is capped at the 128-byte field width. The offset then moves on
                 // by the full 128.
-                if (Tlen > 128)
-                    Tlen = 128;
+                if (Tlen > ProtocolStackInfo.PNS_NAME_LEN_MAX)
+                    Tlen = ProtocolStackInfo.PNS_NAME_LEN_MAX;
                 Info.PnsStationName = Tool.AsciiToString(Tmp, Offset, Tlen);
-                Offset += 128;
+                Offset += ProtocolStackInfo.PNS_NAME_LEN_MAX;
             }
             catch
             {
@@ -107,18 +106,18 @@ namespace RfidLib
             Offset++;//0 
             Freq.Region = (UhfFreq.UHF_REGION)Tmp[Offset++];
             Freq.ChannelListCnt = Tmp[Offset++];
-            Freq.ChannelListCnt = (ushort)((Freq.ChannelListCnt << 8) | Tmp[Offset++]);
+            Freq.ChannelListCnt = (Freq.ChannelListCnt << 8) | Tmp[Offset++];
             // A channel count of zero on the wire means automatic hopping.
             Freq.AutoHopping = (Freq.ChannelListCnt == 0);
             // The channel count is clamped to the list capacity, to 50, and to the bytes left in
             // the buffer. The stored count is then rewritten to match, so 60 becomes 50.
-            int ChCnt = Math.Min(Math.Min((int)Freq.ChannelListCnt, Freq.ChannelList.Length), 50);
+            int ChCnt = Math.Min(Math.Min(Freq.ChannelListCnt, Freq.ChannelList.Length), UhfFreq.CHANNEL_CNT_MAX);
             ChCnt = Math.Min(ChCnt, Math.Max(0, Tmp.Length - Offset));
-            Freq.ChannelListCnt = (ushort)ChCnt;
+            Freq.ChannelListCnt = ChCnt;
             Array.Copy(Tmp, Offset, Freq.ChannelList, 0, ChCnt);
             // The channel area is always 50 bytes whatever the count, so the fields after it stay
             // at fixed offsets.
-            Offset += 50;
+            Offset += UhfFreq.CHANNEL_CNT_MAX;
             return (Offset - Off);
         }
 
@@ -139,7 +138,7 @@ namespace RfidLib
             Array.Copy(Freq.ChannelList, 0, Tmp, Offset, Freq.ChannelListCnt);
             // The 50-byte channel area is skipped in full. Bytes past the count are not written
             // and keep whatever the buffer held.
-            Offset += 50;
+            Offset += UhfFreq.CHANNEL_CNT_MAX;
             return (Offset - StartPos);
         }
 

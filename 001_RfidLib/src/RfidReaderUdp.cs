@@ -110,7 +110,7 @@ namespace RfidLib
             comm.ModbusProtocol = UdpProtocol;
             // Writing coil 0xFFFF with false asks the reader to reset; the reader may restart
             // before it answers.
-            ModbusErrEnum err = RfidLib._ModCmdExec.ModbusWriteSingleCoil(comm, SerialBroadcastId, 0xFFFF, false);
+            ModbusErrEnum err = _ModCmdExec.ModbusWriteSingleCoil(comm, SerialBroadcastId, 0xFFFF, false);
             // Any result except disconnected or internal counts as success, as in RfidReader.Reset.
             if (err != ModbusErrEnum.MODBUS_ERR_DISCONNECTED && err != ModbusErrEnum.MODBUS_ERR_INTERNAL)
             {
@@ -129,7 +129,7 @@ namespace RfidLib
             _Communication comm = new _Udp(LocalIPEP);
             comm.Connect(ip, DefaultUdpPort);
             comm.ModbusProtocol = UdpProtocol;
-            ModbusErrEnum err = RfidLib._ModCmdExec.ModbusWriteSingleCoil(comm, SerialBroadcastId, 0xFFFF, false);
+            ModbusErrEnum err = _ModCmdExec.ModbusWriteSingleCoil(comm, SerialBroadcastId, 0xFFFF, false);
             if (err != ModbusErrEnum.MODBUS_ERR_DISCONNECTED && err != ModbusErrEnum.MODBUS_ERR_INTERNAL)
             {
                 err = ModbusErrEnum.MODBUS_ERR_NONE;

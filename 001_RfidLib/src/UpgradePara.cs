@@ -19,10 +19,10 @@ namespace RfidLib
         /// Number of 128-byte packages in each image size, e.g. 54 * 1024 / 128 = 432 and 256 *
         /// 1024 / 128 = 2048.
         /// </summary>
-        public const int BUF_INDEX_MAX_54K = (int)(54 * 1024 / UPDATE_PACKAGE_SIZE);
-        public const int BUF_INDEX_MAX_64K = (int)(64 * 1024 / UPDATE_PACKAGE_SIZE);
-        public const int BUF_INDEX_MAX_72K = (int)(72 * 1024 / UPDATE_PACKAGE_SIZE);
-        public const int BUF_INDEX_MAX_256K = (int)(256 * 1024 / UPDATE_PACKAGE_SIZE);
+        public const int BUF_INDEX_MAX_54K = 54 * 1024 / UPDATE_PACKAGE_SIZE;
+        public const int BUF_INDEX_MAX_64K = 64 * 1024 / UPDATE_PACKAGE_SIZE;
+        public const int BUF_INDEX_MAX_72K = 72 * 1024 / UPDATE_PACKAGE_SIZE;
+        public const int BUF_INDEX_MAX_256K = 256 * 1024 / UPDATE_PACKAGE_SIZE;
         public const int FILE_NUMBER = 1;
     }
 }

@@ -50,8 +50,7 @@ namespace RfidLib
 
             try
             {
-                // Disconnect throws when Connect never produced a stream; the empty catch keeps
-                // disposal going.
+                // The empty catch keeps disposal going if closing the client throws.
                 if (isDisposing)
                 {
                     Disconnect();
@@ -91,7 +90,7 @@ namespace RfidLib
             {
                 // Parsing only validates the text as an address and throws into the catch below;
                 // the string itself is passed to BeginConnect.
-                IPAddress ip = IPAddress.Parse(IP); 
+                IPAddress.Parse(IP);
                 client.BeginConnect(IP, port, new AsyncCallback(CallBackMethod), client);
                 // Both a timeout and a callback that reported failure end in Close and false.
                 if ((TimeoutObj.WaitOne(CONNECTION_TIMEOUT, false) == false) || (IsConnectionSuccessful == false))

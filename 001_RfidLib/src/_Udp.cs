@@ -1,8 +1,6 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
-using Microsoft.Win32;
-using System.Runtime.Serialization.Formatters.Binary;
 
 namespace RfidLib
 {
