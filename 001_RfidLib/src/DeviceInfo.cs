@@ -3,11 +3,11 @@ using System;
 namespace RfidLib
 {
 	// device info
+	/// <summary>
+	/// Text values are for display; SN_B and MAC_B keep the raw bytes.
+	/// </summary>
 	public class DeviceInfo
 	{
-		/// <summary>
-		/// Text values are for display; SN_B and MAC_B keep the raw bytes.
-		/// </summary>
 		public string VendorName { get; set; }
 		public string ProductCode { get; set; }
 		public string Version { get; set; }

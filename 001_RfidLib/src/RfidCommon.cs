@@ -7,14 +7,14 @@ namespace RfidLib
 	* Enum:		ModbusCmdEnum
 	* Description:	Modbus命令
 	*************************************************************************************/
+    /// <summary>
+    /// The standard Modbus function codes.
+    /// </summary>
     public enum ModbusCmdEnum : byte
     {
         MODBUS_CMD_READ_MULTI_COIL   = 0x01,
         MODBUS_CMD_WRITE_SINGLE_COIL = 0x05,
         MODBUS_CMD_WRITE_MULTI_COIL  = 0x0F,
-        /// <summary>
-        /// The standard Modbus function codes.
-        /// </summary>
         MODBUS_CMD_READ_MULTI_REG    = 0x03,	// 读寄存器
         MODBUS_CMD_WRITE_SINGLE_REG  = 0x06,
         MODBUS_CMD_WRITE_MULTI_REG   = 0x10,
@@ -32,12 +32,12 @@ namespace RfidLib
     /// <summary>
     /// Modbus返回值错误码
     /// </summary>
+    /// <remarks>
+    /// Values up to 0x0B are codes carried in device replies; from 0x80 up they are raised on
+    /// the host side.
+    /// </remarks>
     public enum ModbusErrEnum : byte
     {
-        /// <summary>
-        /// Values up to 0x0B are codes carried in device replies; from 0x80 up they are raised on
-        /// the host side.
-        /// </summary>
         MODBUS_ERR_NONE           = 0x00,	// 无错误
         MODBUS_ERR_CMD            = 0x01,	// 非法命令
         MODBUS_ERR_ADDR           = 0x02,	// 非法地址
@@ -66,11 +66,11 @@ namespace RfidLib
 	* Enum:		ModbusProtocolEnum
 	* Description:	Modbus协议类型
 	*************************************************************************************/
+    /// <summary>
+    /// RTU frames carry a CRC16; TCP frames carry an MBAP header instead.
+    /// </summary>
     public enum ModbusProtocolEnum : byte
     {
-        /// <summary>
-        /// RTU frames carry a CRC16; TCP frames carry an MBAP header instead.
-        /// </summary>
         MODBUS_PROTOCOL_RTU = 0x00,	// Modbus RTU协议
         MODBUS_PROTOCOL_TCP = 0x01,	// Modbus TCP协议
 

@@ -2,11 +2,11 @@ using System;
 
 namespace RfidLib
 {
+	/// <summary>
+	/// Trigger input setting, Gpi selects the input.
+	/// </summary>
 	public class TriggerMode
 	{
-		/// <summary>
-		/// Trigger input setting, Gpi selects the input.
-		/// </summary>
 		public Boolean Enable {get; set;}
 		public int Gpi { get; set; }
 	}

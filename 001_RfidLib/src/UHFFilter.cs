@@ -1,11 +1,11 @@
 namespace RfidLib
 {
 	//UHF filter
+	/// <summary>
+	/// RepeatTime and RssiThreshold filter repeated and weak tag reads.
+	/// </summary>
 	public class UHFFilter
 	{
-		/// <summary>
-		/// RepeatTime and RssiThreshold filter repeated and weak tag reads.
-		/// </summary>
 		public ushort RepeatTime { get; set; }
 		public byte RssiThreshold { get; set; }
 	}
