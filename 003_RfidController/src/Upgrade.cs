@@ -22,7 +22,7 @@ namespace RfidController
         bool IsUpgrading = false;
 
         String address = "";
-        int baudrate = 115200;
+        int baudrate = RfidReader.DefaultBaud;
         System.Resources.ResourceManager rm = null;
 
         enum MCUTypeENUM : byte
@@ -126,7 +126,7 @@ namespace RfidController
             // Address and port are locked while connected so they match the values the worker
             // threads reconnect with.
             SetConnectionConditions(IsConnected);
-            b_Connect.Text = IsConnected == true ? rm.GetString("DisconnectText") : rm.GetString("b_Connect.Text");
+            b_Connect.Text = IsConnected ? rm.GetString("DisconnectText") : rm.GetString("b_Connect.Text");
         }
 
         private void SetConnectionConditions(bool IsConnected)
@@ -314,21 +314,21 @@ namespace RfidController
         /// </summary>
         private UInt16 GetPkgCntMax(String version)
         {
-            UInt16 pkgCntMax = 576;
+            UInt16 pkgCntMax = UpgradePara.BUF_INDEX_MAX_72K;
             if(version.Substring(0, 1).Equals("4"))
-                pkgCntMax = 512;
+                pkgCntMax = UpgradePara.BUF_INDEX_MAX_64K;
             else if (version.Substring(0, 1).Equals("8"))
-                pkgCntMax = 432;
+                pkgCntMax = UpgradePara.BUF_INDEX_MAX_54K;
             else if (version.Substring(0, 1).Equals("0"))
-                pkgCntMax = 432;
+                pkgCntMax = UpgradePara.BUF_INDEX_MAX_54K;
             else if (version.Substring(0, 1).Equals("1") || version.Substring(0, 1).Equals("2"))
-                pkgCntMax = 576;
+                pkgCntMax = UpgradePara.BUF_INDEX_MAX_72K;
             else if (version.Substring(0, 1).Equals("6"))
-                pkgCntMax = 576;
+                pkgCntMax = UpgradePara.BUF_INDEX_MAX_72K;
             else if (version.Substring(0, 2).Equals("2F"))
-                pkgCntMax = 576;
+                pkgCntMax = UpgradePara.BUF_INDEX_MAX_72K;
             else if (version.Substring(0, 1).Equals("7"))
-                pkgCntMax = 2048;
+                pkgCntMax = UpgradePara.BUF_INDEX_MAX_256K;
             return pkgCntMax;
         }
 
@@ -378,7 +378,7 @@ namespace RfidController
                 byte RFIDId = 0x00;
                 // The module selector is only read while the target panel is shown. Otherwise
                 // packets go to the device with selector 0x00.
-                if (tlp_update_item.Visible == true)
+                if (tlp_update_item.Visible)
                 {
                     if (rb_RF1.Checked)
                         RFIDId = 0x10;
@@ -406,7 +406,7 @@ namespace RfidController
                 }
 
                 int size = 0;
-                uppara.BufIndex = 0;
+                uppara.BufIndex = UpgradePara.BUF_INDEX_START;
                 // The header packet at index 0 holds the file length as 4 bytes, most significant
                 // first, then a 2-byte name length, then the ASCII name. A 70000-byte file gives
                 // 00 01 11 70.
@@ -430,10 +430,10 @@ namespace RfidController
 
                 while (!loadfile)
                 {
-                    buflen = sr.Read(uppara.Buffer, 0, 76);
+                    buflen = sr.Read(uppara.Buffer, 0, UpgradePara.UPDATE_PACKAGE_SIZE_NETX);
                     readLength += buflen;
 
-                    if (buflen != 76)
+                    if (buflen != UpgradePara.UPDATE_PACKAGE_SIZE_NETX)
                     {
                         if (readLength == fileLength)
                         {
@@ -453,7 +453,7 @@ namespace RfidController
                     uppara.BufIndex++;
                     // Data packets use indices 1 to 9998, because 0 is the header and 9999 the end
                     // marker. This caps the file at 9998 × 76 = 759,848 bytes.
-                    if (uppara.BufIndex >= 9999)
+                    if (uppara.BufIndex >= UpgradePara.BUF_INDEX_END)
                     {
                         AddDebugInfo("Upgrade failed, please check the file.", Color.Red);
                         return;
@@ -462,7 +462,7 @@ namespace RfidController
                     if (loadfile)
                     {
                         // The final packet is marked by index 9999 instead of its sequence number.
-                        uppara.BufIndex = 0x270F;//9999
+                        uppara.BufIndex = UpgradePara.BUF_INDEX_END;
                         // The last packet is sized in registers from its real byte count, rounded
                         // up: 25 bytes give 13 registers, with the zeroed tail supplying the pad
                         // byte. A file whose length is an exact multiple of 76 ends with a 0-byte
@@ -541,14 +541,14 @@ namespace RfidController
             int i = 0;
             int buflen = 0;
             bool loadfile = false;
-            ushort PkgCntMax = 0x240;
+            ushort PkgCntMax = UpgradePara.BUF_INDEX_MAX_72K;
 
             try
             {
                 AddDebugInfo("Upgrading...");
                 DeviceInfo TmpDeviceInfo = new DeviceInfo();
                 byte RFIDId = 0x00;
-                if (tlp_update_item.Visible == true)
+                if (tlp_update_item.Visible)
                 {
                     if (rb_RF1.Checked)
                         RFIDId = 0x10;
@@ -576,13 +576,13 @@ namespace RfidController
                 }
 
                 // A file larger than the image area is refused before the erase.
-                if (fileLength > PkgCntMax * 128)
+                if (fileLength > PkgCntMax * UpgradePara.UPDATE_PACKAGE_SIZE)
                 {
                     AddDebugInfo("Upgrade failed, please check the file.", Color.Red);
                     return;
                 }
 
-                uppara.BufIndex = 0;
+                uppara.BufIndex = UpgradePara.BUF_INDEX_START;
                 // The index-0 packet starts the transfer. Its failure is reported as an erase
                 // failure, and no data is sent until it succeeds.
                 if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara) != ModbusErrEnum.MODBUS_ERR_NONE)
@@ -598,10 +598,10 @@ namespace RfidController
                 {
                     if (!loadfile)
                     {
-                        buflen = sr.Read(uppara.Buffer, 0, 128);
+                        buflen = sr.Read(uppara.Buffer, 0, UpgradePara.UPDATE_PACKAGE_SIZE);
                         readLength += buflen;
 
-                        if (buflen != 128 || readLength == fileLength)
+                        if (buflen != UpgradePara.UPDATE_PACKAGE_SIZE || readLength == fileLength)
                         {
                             if (readLength == fileLength)
                             {
@@ -623,7 +623,7 @@ namespace RfidController
                     uppara.BufIndex++;
                     // Index 9999 is reserved for the closing check packet. With PkgCntMax at most
                     // 2048 the loop ends long before it.
-                    if (uppara.BufIndex >= 9999)
+                    if (uppara.BufIndex >= UpgradePara.BUF_INDEX_END)
                     {
                         AddDebugInfo("Upgrade failed, please check the file.", Color.Red);
                         return;
@@ -656,7 +656,7 @@ namespace RfidController
                 {
                     // Index 9999, sent after all packets, asks the device to check the image. A
                     // failure here is reported as a file check failure.
-                    uppara.BufIndex = 9999;//0x270F
+                    uppara.BufIndex = UpgradePara.BUF_INDEX_END;
                     if (reader.Upgrade(TmpDeviceInfo.DeviceId, uppara) == ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         AddDebugInfo("Upgrade successed. Restarting...");
