@@ -24,18 +24,16 @@ namespace RfidController
             {
                 DirectoryInfo info = new DirectoryInfo(LogPath);
                 FileInfo[] files = info.GetFiles();
-                foreach (FileInfo info2 in files)
+                foreach (FileInfo file in files)
                 {
                     try
                     {
                         // File names must start with yyyyMMdd, as AddLog writes them; a name that
                         // is shorter or not numeric throws and is skipped by the empty catch.
-                        DateTime time = new DateTime(Convert.ToInt32(info2.Name.Substring(0, 4)), Convert.ToInt32(info2.Name.Substring(4, 2)), Convert.ToInt32(info2.Name.Substring(6, 2)));
-                        // Uses the literal 30 rather than LogSaveDays, so changing the constant
-                        // alone does not change retention.
-                        if (DateTime.Compare(time, DateTime.Now.AddDays(-30.0)) < 0)
+                        DateTime time = new DateTime(Convert.ToInt32(file.Name.Substring(0, 4)), Convert.ToInt32(file.Name.Substring(4, 2)), Convert.ToInt32(file.Name.Substring(6, 2)));
+                        if (DateTime.Compare(time, DateTime.Now.AddDays(-LogSaveDays)) < 0)
                         {
-                            info2.Delete();
+                            file.Delete();
                         }
                     }
                     catch
@@ -54,8 +52,8 @@ namespace RfidController
         {
             // One file per day, e.g. "./Log/20240315.log"; the relative path resolves against the
             // current working directory.
-            string path2 = path + "/" + DateTime.Now.ToString("yyyyMMdd") + ".log";
-            string str3 = DateTime.Now + " --> " + str + "\r\n";
+            string logFile = path + "/" + DateTime.Now.ToString("yyyyMMdd") + ".log";
+            string line = DateTime.Now + " --> " + str + "\r\n";
             try
             {
                 if (!Directory.Exists(path))
@@ -64,8 +62,8 @@ namespace RfidController
                 }
                 // Append creates the file when absent; if Write throws, Close is skipped and the
                 // handle stays open until finalized.
-                FileStream stream = new FileStream(path2, FileMode.Append);
-                byte[] bytes = new UTF8Encoding().GetBytes(str3);
+                FileStream stream = new FileStream(logFile, FileMode.Append);
+                byte[] bytes = new UTF8Encoding().GetBytes(line);
                 stream.Write(bytes, 0, bytes.Length);
                 stream.Flush();
                 stream.Close();
