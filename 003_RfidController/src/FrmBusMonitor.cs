@@ -14,7 +14,7 @@ namespace RfidController
             InitializeComponent();
             // Strings are looked up by this form's type, so they come from this form's own
             // resources.
-            rm = new System.Resources.ResourceManager(this.GetType());
+            rm = new ResourceManager(this.GetType());
         }
         RfidStat StatLstTag = new RfidStat();
         TagInfo InfoLstTag = new TagInfo();

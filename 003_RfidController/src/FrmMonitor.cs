@@ -52,7 +52,7 @@ namespace RfidController
         {
             cb_ConnAddr.Items.Clear();
 
-            string[] portNameArray = System.IO.Ports.SerialPort.GetPortNames();
+            string[] portNameArray = SerialPort.GetPortNames();
             foreach (string n in portNameArray)
             {
                 if (!cb_ConnAddr.Items.Contains(n))
@@ -157,22 +157,13 @@ namespace RfidController
 
                 if (Stat.TagPresent || Stat.DataCached)                         // 存在标签或者缓存的数据
                 {
-                    if (Rfid.RfidGetTagInfo(_DeviceInfo.DeviceId, ref Info) == ModbusErrEnum.MODBUS_ERR_NONE)
-                    {
-                        string msg = string.Format("UID:{0}, User Memory Size:{1}", Info.UidStr, Info.UserMemSize.ToString());
-                    }
-                    else
+                    if (Rfid.RfidGetTagInfo(_DeviceInfo.DeviceId, ref Info) != ModbusErrEnum.MODBUS_ERR_NONE)
                     {
                         // The tag could not be read, so treat it as gone. ShowReadResult then
                         // closes the open row unless data is still cached.
                         Info.UidStr = "";
                         Stat.TagPresent = false;                                // 已离开读写区
                     }
-                }
-
-                if (Stat.DataCached)
-                {
-                    string msg = string.Format("ReadAddr:{0}, ReadCnt:{1}, Data(Hex): {2}", Stat.ReadAddr.ToString(), Stat.ReadCnt.ToString(), Stat.CachedDataHex);
                 }
 
                 ShowReadResult(Stat, Info);
@@ -286,7 +277,7 @@ namespace RfidController
 
                 if (ret == ModbusErrEnum.MODBUS_ERR_NONE)
                 {
-                    this.rb_ActiveMode.Checked = (buf.Mode == WorkModeEnum.RFID_WORKMODE_ACTIVE) ? true : false;
+                    this.rb_ActiveMode.Checked = buf.Mode == WorkModeEnum.RFID_WORKMODE_ACTIVE;
 
                     if (buf.Mode != WorkModeEnum.RFID_WORKMODE_ACTIVE)
                     {

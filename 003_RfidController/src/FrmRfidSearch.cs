@@ -130,11 +130,11 @@ namespace RfidController
         private void Device_OnPacketArrival(object sender, PacketCapture e)
         {
             var raw = e.GetPacket();
-            if (raw.LinkLayerType == PacketDotNet.LinkLayers.Ethernet)
+            if (raw.LinkLayerType == LinkLayers.Ethernet)
             {
                 var packet = Packet.ParsePacket(raw.LinkLayerType, raw.Data);
                 var ethernetPacket = packet.Extract<EthernetPacket>();
-                if (ethernetPacket.Type == PacketDotNet.EthernetType.Arp)
+                if (ethernetPacket.Type == EthernetType.Arp)
                 {
                     var arp = packet.Extract<ArpPacket>();
                     string mac = arp.SenderHardwareAddress.ToString();

@@ -15,7 +15,7 @@ namespace RfidController
         public IpSet(IPEndPoint LocalIPEP,string ip, string mask, string gateway, string mac)
         {
             InitializeComponent();
-            rm = new System.Resources.ResourceManager(this.GetType());
+            rm = new ResourceManager(this.GetType());
             tb_Ip_Cfg.Text = ip;
             tb_Mask_Cfg.Text = mask;
             tb_Gateway_Cfg.Text = gateway;

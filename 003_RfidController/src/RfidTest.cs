@@ -10,7 +10,7 @@ namespace RfidController
     public partial class RfidTest : FrmFormet
     {
 
-        RfidLib.RfidReader Rfid = new RfidLib.RfidReader();
+        RfidReader Rfid = new RfidReader();
 
 
         DeviceInfo _DeviceInfo = new DeviceInfo();
@@ -97,7 +97,7 @@ namespace RfidController
                         {
                             // Static setter, so the 10000 timeout applies to the class, not just
                             // this instance.
-                            RfidLib.RfidReader.SetTimeout(10000);
+                            RfidReader.SetTimeout(10000);
                         }
                         
                     }
@@ -315,7 +315,7 @@ namespace RfidController
 
                     if (IsUhfReader)
                     {
-                        RfidLib.UhfEpc[] result = Rfid.UhfRfidInventory(_DeviceInfo.DeviceId);
+                        UhfEpc[] result = Rfid.UhfRfidInventory(_DeviceInfo.DeviceId);
                         if (result != null && result.Length > 0)
                         {
                             ReadUidResult.SuccCnt++;
@@ -337,7 +337,7 @@ namespace RfidController
                     }
                     else
                     {
-                        RfidLib.TagInfo TInfo = new RfidLib.TagInfo();
+                        TagInfo TInfo = new TagInfo();
                         ModbusErrEnum result = Rfid.RfidGetTagInfo(_DeviceInfo.DeviceId, ref TInfo);
                         if (result == ModbusErrEnum.MODBUS_ERR_NONE)
                         {

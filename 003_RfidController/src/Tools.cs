@@ -15,14 +15,14 @@ namespace RfidController
                 fi.Directory.Create();
             }
             // FileMode.Create truncates any existing file at this path.
-            FileStream fs = new FileStream(fullPath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
-            StreamWriter sw = new StreamWriter(fs, System.Text.Encoding.UTF8);
+            FileStream fs = new FileStream(fullPath, FileMode.Create, FileAccess.Write);
+            StreamWriter sw = new StreamWriter(fs, Encoding.UTF8);
             string data = "";
             //写出列名称
             for (int i = 0; i < dt.Columns.Count; i++)
             {
                 // Header text is written unquoted, so a comma in a header shifts the columns.
-                data += dt.Columns[i].HeaderText.ToString();
+                data += dt.Columns[i].HeaderText;
                 if (i < dt.Columns.Count - 1)
                 {
                     data += ",";

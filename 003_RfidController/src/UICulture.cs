@@ -29,7 +29,7 @@ public static class UICulture
                 
                 // This changes the UI culture of the whole calling thread, and the change stays
                 // even if a later step fails and false is returned.
-                Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(newName);
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo(newName);
 
                 //为窗体类型初始化Windows窗体资源管理器
                 ResourceManager manager = new ResourceManager(form.GetType());
@@ -55,9 +55,7 @@ public static class UICulture
 
         private static void ChangeLanguage(Control control, ResourceManager rm)
         {
-            string resourceName = "";
-
-            resourceName = rm.GetString(control.Name + ".Text");
+            string resourceName = rm.GetString(control.Name + ".Text");
             // A missing or empty translation keeps the current text.
             control.Text = (resourceName != null && resourceName != string.Empty) ? resourceName : control.Text;
 
